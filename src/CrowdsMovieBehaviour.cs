@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Plays the queue cutscene when the player enters the trigger and fades its image in and out.
 /// </summary>
-public class CrowdsMovieBehaviour : MonoBehaviour
+public class CrowdsMovieBehaviour : MemoryBehaviour
 {
     public GameObject VideoPlayer;
     public string NameMemory;
@@ -69,7 +69,7 @@ public class CrowdsMovieBehaviour : MonoBehaviour
          }
     }
 
-    public void ClearMemoryPlayerPref()
+    public override void ClearMemoryPlayerPref()
     {
         PlayerPrefs.DeleteKey(NameMemory);
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Zooms child 0 toward the camera centre while the player stands in the trigger and holds the

@@ -5,7 +5,7 @@ using System.Collections;
 /// Entering from the left stops the player and plays the memory video. Entering from the right only
 /// disables the trigger. Either way it fires once.
 /// </summary>
-public class PhotoLookingBehaviour : MonoBehaviour
+public class PhotoLookingBehaviour : MemoryBehaviour
 {
     public GameObject VideoPlayer;
     public string NameMemory;
@@ -76,7 +76,7 @@ public class PhotoLookingBehaviour : MonoBehaviour
 
     }
 
-    public void ClearMemoryPlayerPref()
+    public override void ClearMemoryPlayerPref()
     {
         PlayerPrefs.DeleteKey(NameMemory);
     }
