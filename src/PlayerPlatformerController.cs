@@ -910,11 +910,11 @@ public class PlayerPlatformerController : PhysicObject
 
                                     if (spriteRenderer.flipX == false)
                                     {
-                                        transform.Find("Sprites").transform.position = new Vector3(-0.29f, 0, 0);
+                                        transform.Find("Sprites").transform.localPosition = new Vector3(-0.29f, 0, 0);
                                     }
                                     else
                                     {
-                                        transform.Find("Sprites").transform.position = new Vector3(0.29f, 0, 0);
+                                        transform.Find("Sprites").transform.localPosition = new Vector3(0.29f, 0, 0);
                                     }
 
                                     // The top three links of a rope cannot be held; any grab on
