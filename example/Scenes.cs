@@ -37,15 +37,19 @@ public static class Scenes
     {
         GameManager Manager = Common(new Vector3(-3, 0.25f, 0));
         Box(null, "Ground", new Vector3(0, -0.5f, 0), new Vector2(20, 1), "Untagged");
-        // The end trigger is GameManager's own collider.
-        BoxCollider2D End = Manager.gameObject.AddComponent<BoxCollider2D>();
-        End.isTrigger = true;
-        Manager.transform.position = new Vector3(3, 0.5f, 0);
+        End(Manager, new Vector3(3, 0.5f, 0));
         GameObject Door = Box(null, "Door", new Vector3(-0.8f, 0.5f, 0), new Vector2(0.4f, 1), "Untagged");
         Door.GetComponent<BoxCollider2D>().isTrigger = true;
         DoorBehaviour Behaviour = Door.AddComponent<DoorBehaviour>();
         Behaviour.Stage = "Stage1";
         Behaviour.ShowTextPressUp = true;
+    }
+
+    // The stage's end: GameManager's own trigger.
+    public static void End(GameManager Manager, Vector3 Position)
+    {
+        Manager.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        Manager.transform.position = Position;
     }
 
     // What GameManager needs in every scene: the camera, the light, the loading overlay and the
