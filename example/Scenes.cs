@@ -96,7 +96,7 @@ public static class Scenes
         Body.bodyType = RigidbodyType2D.Kinematic;
         Body.constraints = RigidbodyConstraints2D.FreezeRotation;
         P1.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.4f);
-        P1.AddComponent<CapsuleCollider2D>().size = new Vector2(0.2f, 0.4f);
+        P1.AddComponent<CapsuleCollider2D>().size = new Vector2(0.14f, 0.36f);
         P1.AddComponent<Animator>().Play("IdleAnim");
 
         GameObject Sprites = Child(P1, "Sprites", Vector3.zero);

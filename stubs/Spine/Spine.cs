@@ -120,6 +120,11 @@ namespace Spine.Unity
         public Skeleton skeleton;
         string animationName;
 
+        void Awake()
+        {
+            Initialize();
+        }
+
         void Initialize()
         {
             if (state != null) return;
