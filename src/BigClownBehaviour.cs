@@ -296,7 +296,7 @@ public class BigClownBehaviour : MonoBehaviour
             this.transform.localScale = new Vector3(ScaleTemp, ScaleTemp, ScaleTemp);
         }
         if (CounterLight == 90 || CounterLight == 80 || CounterLight == 70 || CounterLight == 60 ||
-            CounterLight == 55 || CounterLight == 40 || CounterLight == 30 || CounterLight == 20)
+            CounterLight == 50 || CounterLight == 40 || CounterLight == 30 || CounterLight == 20)
         {
             this.transform.localScale = OriginalScale;
         }

@@ -105,7 +105,7 @@ public class CroudsGrupBehaviour : MonoBehaviour
                 Crowds[Crowds.Length - 1].transform.localPosition = Vector3.MoveTowards(Crowds[Crowds.Length - 1].transform.localPosition, new Vector3(TempLerp - 0.25f, Crowds[Crowds.Length - 1].transform.localPosition.y, Crowds[Crowds.Length - 2].transform.localPosition.z), Time.deltaTime);
                 if (Crowds[Crowds.Length - 2].transform.localPosition.x == TempLerp)
                 {
-                    AnimationCrashFront = false;
+                    AnimationCrashBack = false;
                 }
             }
         }

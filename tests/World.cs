@@ -19,6 +19,11 @@ public abstract class World : IDisposable
 
     protected World()
     {
+        Fresh();
+    }
+
+    protected void Fresh()
+    {
         Engine.Reset();
         PlayerPrefs.FilePath = prefs;
         PlayerPrefs.DeleteAll();

@@ -1,5 +1,6 @@
 // Stand-in for the Spine runtime (Spine and Spine.Unity): a SkeletonAnimation runs its tracks by
-// timeScale and raises Start, Complete and End when a track passes its animation's duration. The
+// timeScale and raises Start when a track starts, and Complete and End each time it passes its
+// animation's duration (once, for a track that does not loop). The
 // durations come from the SkeletonDataAsset that the host gives, else from one plain default.
 using System;
 using System.Collections.Generic;
@@ -70,9 +71,8 @@ namespace Spine
                 e.TrackTime += delta;
                 float d = Math.Max(e.Animation.Duration, 1E-06f);
                 if (Math.Floor(e.TrackTime / d) <= Math.Floor(before / d)) continue;
+                e.ended = !e.Loop;
                 if (Complete != null) Complete(e);
-                if (e.Loop) continue;
-                e.ended = true;
                 if (End != null) End(e);
             }
         }
