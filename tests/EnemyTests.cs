@@ -43,11 +43,6 @@ public class EnemyTests : World
         return Queue;
     }
 
-    static int Clones(string Name)
-    {
-        return Resources.FindObjectsOfTypeAll<GameObject>().Count(Clone => Clone.name == Name + "(Clone)");
-    }
-
     DogBehaviour Dog(float X)
     {
         GameObject DogObject = Trigger("Dog", new Vector3(X, 0.2f, 0), new Vector2(3, 0.4f), "Untagged");
@@ -524,7 +519,7 @@ public class EnemyTests : World
     }
 
     [Fact]
-    public void J42ThornsKillTheBigHeadAppearsAndTheBucketLiftsThePlayer()
+    public void J42WoodThornsKillWithBlood()
     {
         Bare(0);
         GameObject Thorn = Scenes.Box(null, "Thorn", new Vector3(0.5f, 0.2f, 0), new Vector2(0.2f, 0.4f), "Untagged");

@@ -23,11 +23,6 @@ public class PuzzleTests : World
         return Manager.GetComponent<BoxCollider2D>();
     }
 
-    static int Clones(string Name)
-    {
-        return Resources.FindObjectsOfTypeAll<GameObject>().Count(Clone => Clone.name == Name + "(Clone)");
-    }
-
     [Fact]
     public void J28ALeverADoorFadeAndAnOpeningDoor()
     {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -66,6 +67,12 @@ public abstract class World : IDisposable
         GameObject Box = Scenes.Box(null, Name, Position, Size, Tag);
         Box.GetComponent<BoxCollider2D>().isTrigger = true;
         return Box;
+    }
+
+    // How many copies of a prefab Instantiate has made that still live.
+    protected static int Clones(string Name)
+    {
+        return Resources.FindObjectsOfTypeAll<GameObject>().Count(Clone => Clone.name == Name + "(Clone)");
     }
 
     protected static Vector2 Velocity(PhysicObject Body)

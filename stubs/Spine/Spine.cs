@@ -106,8 +106,6 @@ namespace Spine.Unity
     public class SkeletonDataAsset : UnityEngine.Object
     {
         public SkeletonData data = new SkeletonData();
-
-        public SkeletonData GetSkeletonData(bool quiet) { return data; }
     }
 
     public class SkeletonAnimation : MonoBehaviour
@@ -128,7 +126,7 @@ namespace Spine.Unity
         void Initialize()
         {
             if (state != null) return;
-            SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(true) : new SkeletonData();
+            SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.data : new SkeletonData();
             state = new AnimationState(data);
             skeleton = new Skeleton(data);
         }

@@ -360,7 +360,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { tag = source.tag, layer = source.layer, activeSelfValue = source.activeSelf };
+            var go = new GameObject(source.name) { tag = source.tag, activeSelfValue = source.activeSelf };
             map[source] = go;
             map[source.transform] = go.transform;
             go.transform.localPosition = source.transform.localPosition;
@@ -425,8 +425,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void LogException(Exception e) { Console.Error.WriteLine(e); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
@@ -441,8 +439,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool isPlaying { get { return true; } }
-
         // Sends OnApplicationQuit and ends the run.
         public static void Quit() { Engine.ApplicationQuit(); }
     }
@@ -452,8 +448,7 @@ namespace UnityEngine
         // Every live object, inactive ones too.
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
-            if (typeof(T) == typeof(GameObject)) return Engine.Live().Cast<T>().ToArray();
-            return Engine.Live().SelectMany(g => g.components).OfType<T>().ToArray();
+            return Engine.Live().OfType<T>().ToArray();
         }
     }
 

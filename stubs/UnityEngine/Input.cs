@@ -9,13 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space,
-        UpArrow, DownArrow, RightArrow, LeftArrow,
-        LeftShift, RightShift, LeftControl, RightControl,
-        A, D, E, S, W
-    }
+    public enum KeyCode { Space, UpArrow, DownArrow, LeftControl }
 
     public static class Input
     {
@@ -31,7 +25,6 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) { axes[name] = value; }
         public static void SetButton(string name, bool down) { Hold(name, down); }
         public static void SetKey(KeyCode key, bool down) { Hold("key " + key, down); }
-        public static void SetMouseButton(int button, bool down) { Hold("mouse " + button, down); }
         public static void SetMouse(Vector3 position) { mousePosition = position; }
 
         static void Hold(string name, bool down)
@@ -68,7 +61,6 @@ namespace UnityEngine
         public static bool GetButtonUp(string name) { return !now.Contains(name) && before.Contains(name); }
         public static bool GetKey(KeyCode key) { return GetButton("key " + key); }
         public static bool GetKeyDown(KeyCode key) { return GetButtonDown("key " + key); }
-        public static bool GetKeyUp(KeyCode key) { return GetButtonUp("key " + key); }
         public static bool GetMouseButton(int button) { return GetButton("mouse " + button); }
         public static bool anyKey { get { return now.Count > 0; } }
         public static bool anyKeyDown { get { return now.Any(n => !before.Contains(n)); } }

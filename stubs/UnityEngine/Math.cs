@@ -25,26 +25,12 @@ namespace UnityEngine
         public static float Sin(float v) { return (float)Math.Sin(v); }
         public static float Cos(float v) { return (float)Math.Cos(v); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Round(float v) { return (float)Math.Round(v); }
-        public static int RoundToInt(float v) { return (int)Math.Round(v); }
         public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8);
-        }
 
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             if (Abs(target - current) <= maxDelta) return target;
             return current + Sign(target - current) * maxDelta;
-        }
-
-        public static float DeltaAngle(float current, float target)
-        {
-            float d = Repeat(target - current, 360);
-            return d > 180 ? d - 360 : d;
         }
 
         public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime)
@@ -93,19 +79,12 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 one { get { return new Vector2(1, 1); } }
-        public static Vector2 up { get { return new Vector2(0, 1); } }
-        public static Vector2 down { get { return new Vector2(0, -1); } }
-        public static Vector2 right { get { return new Vector2(1, 0); } }
-        public static Vector2 left { get { return new Vector2(-1, 0); } }
 
         public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
         public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
 
-        public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
         public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistance)
         {
@@ -141,9 +120,7 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
         public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
@@ -151,7 +128,6 @@ namespace UnityEngine
         public Vector3 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
         public void Normalize() { this = normalized; }
 
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
@@ -225,7 +201,6 @@ namespace UnityEngine
                 float ez = Mathf.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z)) * Mathf.Rad2Deg;
                 return new Vector3(Mathf.Repeat(ex, 360), Mathf.Repeat(ey, 360), Mathf.Repeat(ez, 360));
             }
-            set { this = Euler(value); }
         }
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
@@ -296,11 +271,9 @@ namespace UnityEngine
 
         public static Color red { get { return new Color(1, 0, 0, 1); } }
         public static Color green { get { return new Color(0, 1, 0, 1); } }
-        public static Color blue { get { return new Color(0, 0, 1, 1); } }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-        public static Color grey { get { return gray; } }
         public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
         public static Color Lerp(Color a, Color b, float t)
@@ -316,7 +289,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Color a, Color b) { return !(a == b); }
-        public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
 
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         // The first enabled camera tagged MainCamera.
@@ -30,7 +29,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity = 1;
-        public Color color = Color.white;
     }
 
     public class Canvas : Behaviour { }
@@ -43,17 +41,15 @@ namespace UnityEngine
         public int sortingOrder;
         public string sortingLayerName = "Default";
         Material instance;
-        public Material sharedMaterial;
 
-        // The renderer's own copy of its material, made at first use.
+        // The renderer's own material, made at first use.
         public Material material
         {
             get
             {
-                if (instance == null) instance = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
+                if (instance == null) instance = new Material(null);
                 return instance;
             }
-            set { instance = value; }
         }
 
         internal override void OnCloned() { instance = null; }
@@ -63,7 +59,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
         public SpriteMaskInteraction maskInteraction;
     }
 
@@ -108,16 +104,12 @@ namespace UnityEngine
             name = shader == null ? "" : shader.name;
         }
 
-        public Material(Material source) : this(source.shader)
-        {
-            name = source.name;
-            floats = new Dictionary<int, float>(source.floats);
-        }
-
         public void SetFloat(int id, float value) { floats[id] = value; }
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
-        public float GetFloat(int id) { return floats.TryGetValue(id, out float v) ? v : 0; }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
+
+        public float GetFloat(string name)
+        {
+            return floats.TryGetValue(Shader.PropertyToID(name), out float v) ? v : 0;
+        }
     }
 
     public class AudioClip : Object
@@ -153,7 +145,6 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
         public void UnPause() { isPlaying = true; }
-        public void PlayOneShot(AudioClip c) { Play(); }
 
         public void Stop()
         {
@@ -187,8 +178,6 @@ namespace UnityEngine
 
             public MinMaxCurve(float constant) { constantMin = constantMax = constant; }
             public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
-
-            public float constant { get { return constantMax; } }
 
             public static implicit operator MinMaxCurve(float v) { return new MinMaxCurve(v); }
         }
@@ -226,7 +215,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public MainModule main { get { return new MainModule { system = this }; } }
         public EmissionModule emission { get { return new EmissionModule { system = this }; } }
-        public int particleCount { get { return particles.Count; } }
 
         internal override void OnCloned() { particles = new List<Particle>(particles); }
 
@@ -302,19 +290,17 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string state;
-        public float normalizedTime;
 
         public bool IsName(string name) { return state == name; }
     }
 
-    // Keeps its parameters, speed and current state. With no controller, only Play and CrossFade
-    // change the state.
+    // Keeps its parameters, speed and current state. With no controller, only Play changes the
+    // state.
     public class Animator : Behaviour
     {
         public float speed = 1;
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         string state = "";
-        float stateTime;
 
         internal override void OnCloned() { parameters = new Dictionary<string, object>(parameters); }
 
@@ -324,27 +310,12 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
 
-        public void Play(string stateName) { Play(stateName, -1, 0); }
-
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            state = stateName;
-            stateTime = normalizedTime;
-        }
-
-        public void CrossFade(string stateName, float duration) { Play(stateName); }
+        public void Play(string stateName) { state = stateName; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
-            return new AnimatorStateInfo { state = state, normalizedTime = stateTime };
-        }
-
-        internal override void Tick()
-        {
-            if (enabled) stateTime += Time.deltaTime * speed;
+            return new AnimatorStateInfo { state = state };
         }
     }
 }

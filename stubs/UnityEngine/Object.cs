@@ -61,22 +61,15 @@ namespace UnityEngine
             return (T)(Object)copy;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
-        }
     }
 
     public class GameObject : Object
     {
         public string tag = "Untagged";
-        public int layer;
         internal bool keep;
         internal bool activeSelfValue = true;
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -102,8 +95,6 @@ namespace UnityEngine
             activeSelfValue = value;
             if (was != activeInHierarchy) Engine.ActiveChanged(this, value);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         internal void Attach(Component c)
         {
@@ -170,11 +161,7 @@ namespace UnityEngine
             set { gameObject.tag = value; }
         }
 
-        public bool CompareTag(string t) { return gameObject.tag == t; }
-
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-
-        public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
 
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
@@ -258,37 +245,15 @@ namespace UnityEngine
             coroutines.Remove(co);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.stack.Contains(routine)).ToList()) StopCoroutine(co);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines.ToList()) StopCoroutine(co);
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class ExecuteInEditMode : Attribute { }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-    public enum ForceMode2D { Force, Impulse }
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     [Flags]
@@ -53,14 +52,10 @@ namespace UnityEngine
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
-        public void MovePosition(Vector2 p) { position = p; }
-
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-
-        public void AddForce(Vector2 force, ForceMode2D mode)
+        // A force over one fixed step.
+        public void AddForce(Vector2 force)
         {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
-            velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1);
+            if (bodyType == RigidbodyType2D.Dynamic) velocity += force / mass * Time.fixedDeltaTime;
         }
 
         internal IEnumerable<Collider2D> Colliders()
@@ -79,7 +74,6 @@ namespace UnityEngine
                 {
                     if (other.attachedRigidbody == this || Physics2D.GetIgnoreCollision(own, other)) continue;
                     if (other.isTrigger && !filter.useTriggers) continue;
-                    if (filter.useLayerMask && (filter.layerMask.value & 1 << other.gameObject.layer) == 0) continue;
                     RaycastHit2D hit;
                     if (Physics2D.Sweep(own.bounds, other.bounds, d, distance, out hit))
                     {
@@ -97,23 +91,9 @@ namespace UnityEngine
         }
     }
 
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-    }
-
     public struct ContactFilter2D
     {
-        public bool useTriggers, useLayerMask;
-        public LayerMask layerMask;
-
-        public void SetLayerMask(LayerMask mask)
-        {
-            layerMask = mask;
-            useLayerMask = true;
-        }
+        public bool useTriggers;
     }
 
     public struct RaycastHit2D
@@ -134,9 +114,8 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider, otherCollider;
+        public Collider2D collider;
         public ContactPoint2D[] contacts;
-        public Vector2 relativeVelocity;
 
         public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
@@ -194,12 +173,6 @@ namespace UnityEngine
     public class EdgeCollider2D : Collider2D
     {
         public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
-        public override Bounds bounds { get { return PointBounds(points); } }
-    }
-
-    public class PolygonCollider2D : Collider2D
-    {
-        public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
         public override Bounds bounds { get { return PointBounds(points); } }
     }
 
@@ -318,13 +291,9 @@ namespace UnityEngine
             float dx = a.center.x - b.center.x, dy = a.center.y - b.center.y;
             float px = a.extents.x + b.extents.x - Math.Abs(dx), py = a.extents.y + b.extents.y - Math.Abs(dy);
             Vector2 normal = px < py ? new Vector2(Mathf.Sign(dx), 0) : new Vector2(0, Mathf.Sign(dy));
-            Vector2 va = self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector2.zero;
-            Vector2 vb = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector2.zero;
             return new Collision2D
             {
                 collider = other,
-                otherCollider = self,
-                relativeVelocity = vb - va,
                 contacts = new[] { new ContactPoint2D { point = (Vector2)a.center - Vector2.Scale(normal, a.extents), normal = normal } }
             };
         }

@@ -1,12 +1,11 @@
 // Stand-in for Unity's Transform: a parent, ordered children and a local position, rotation and
 // scale, from which the world values are worked out.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentValue;
         internal List<Transform> children = new List<Transform>();
@@ -54,8 +53,6 @@ namespace UnityEngine
             parentValue.children.Remove(this);
             parentValue.children.Insert(System.Math.Min(index, parentValue.children.Count), this);
         }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         // Finds a child by name or by a path of names; inactive children are found too.
         public Transform Find(string path)
@@ -124,15 +121,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             return position + rotation * Vector3.Scale(lossyScale, p);
@@ -144,9 +132,5 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
-
-        public void Translate(Vector3 v) { position += rotation * v; }
-
-        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
     }
 }
