@@ -81,23 +81,23 @@ public class GameFlowTests : World
             ParticleSystem.EmissionModule Emission = Dust.emission;
             Emission.rateOverTime = 40;
         });
-        Load(0);
-        Input.SetAxis("Horizontal", 1);
-        Engine.Frame(1 / 60f);
-        Assert.Equal(1, PlayerPrefs.GetInt("QualitySetting"));
-        Input.SetAxis("Horizontal", 0);
-        Engine.LoadScene(2);
-        Engine.Frame(1 / 60f);
+        // Presses left or right in the menu, then starts the stage.
+        void Choose(float Axis, int Quality)
+        {
+            Load(0);
+            Input.SetAxis("Horizontal", Axis);
+            Engine.Frame(1 / 60f);
+            Assert.Equal(Quality, PlayerPrefs.GetInt("QualitySetting"));
+            Input.SetAxis("Horizontal", 0);
+            Engine.LoadScene(2);
+            Engine.Frame(1 / 60f);
+        }
+
+        Choose(1, 1);
         Assert.True(Camera.main.GetComponent<PostProcessingBehaviour>().enabled);
         Assert.Equal(40, Dust.emission.rateOverTime.constantMax);
 
-        Load(0);
-        Input.SetAxis("Horizontal", -1);
-        Engine.Frame(1 / 60f);
-        Assert.Equal(0, PlayerPrefs.GetInt("QualitySetting"));
-        Input.SetAxis("Horizontal", 0);
-        Engine.LoadScene(2);
-        Engine.Frame(1 / 60f);
+        Choose(-1, 0);
         Assert.False(Camera.main.GetComponent<PostProcessingBehaviour>().enabled);
         Assert.Equal(10, Dust.emission.rateOverTime.constantMin);
         Assert.Equal(20, Dust.emission.rateOverTime.constantMax);

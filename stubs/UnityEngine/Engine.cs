@@ -54,6 +54,12 @@ namespace UnityEngine
 
         internal static int SceneCount { get { return scenes.Count; } }
 
+        static int Registered(int index)
+        {
+            if (!scenes.ContainsKey(index)) throw new ArgumentException("Scene " + index + " is not in the build settings");
+            return index;
+        }
+
         internal static int SceneIndex(string name)
         {
             foreach (var s in scenes) if (s.Value.Key == name) return s.Key;
@@ -63,7 +69,7 @@ namespace UnityEngine
         // Replaces the scene's objects, sparing those marked DontDestroyOnLoad.
         public static void LoadScene(int buildIndex)
         {
-            if (!scenes.ContainsKey(buildIndex)) throw new ArgumentException("Scene " + buildIndex + " is not in the build settings");
+            Registered(buildIndex);
             foreach (GameObject g in objects.Where(o => o.transform.parent == null && !o.keep).ToList()) DestroyNow(g);
             ActiveScene = new Scene { name = scenes[buildIndex].Key, buildIndex = buildIndex };
             Build(scenes[buildIndex].Value);
@@ -130,8 +136,7 @@ namespace UnityEngine
 
         internal static AsyncOperation LoadAsync(int index)
         {
-            if (!scenes.ContainsKey(index)) throw new ArgumentException("Scene " + index + " is not in the build settings");
-            var op = new AsyncOperation { sceneIndex = index };
+            var op = new AsyncOperation { sceneIndex = Registered(index) };
             loads.Add(op);
             return op;
         }
