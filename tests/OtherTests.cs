@@ -8,14 +8,17 @@ using Xunit;
 /// </summary>
 public class OtherTests : World
 {
-    // The older player as a scene holds it, held up by a frozen y in place of a ground.
+    // The older player as a scene holds it, standing on a ground from x -2 to 2 whose top is y = 0
+    // and carries a Land trigger.
     static P1CharacterController OldPlayer(Vector3 Position)
     {
+        Scenes.Box(null, "Ground", new Vector3(0, -0.5f, 0), new Vector2(4, 1), "Untagged");
+        Trigger("Land", Vector3.zero, new Vector2(4, 0.02f), "Land");
         GameObject P1 = Scenes.Child(null, "P1", Position);
         P1.tag = "Player";
-        P1.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
+        P1.AddComponent<Rigidbody2D>();
         P1.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.4f);
-        P1.AddComponent<CapsuleCollider2D>();
+        P1.AddComponent<CapsuleCollider2D>().size = new Vector2(0.14f, 0.36f);
         P1.AddComponent<Animator>().Play("IdleAnim");
         Scenes.Child(P1, "Sprites", Vector3.zero).AddComponent<SpriteRenderer>();
         P1CharacterController Old = P1.AddComponent<P1CharacterController>();
@@ -31,9 +34,8 @@ public class OtherTests : World
     [Fact]
     public void J44TheOldControllerWalksRunsJumpsAndHangs()
     {
-        P1CharacterController Old = OldPlayer(Vector3.zero);
+        P1CharacterController Old = OldPlayer(new Vector3(0, 0.2f, 0));
         Animator OldAnim = Old.GetComponent<Animator>();
-        Trigger("Land", Vector3.zero, new Vector2(4, 0.2f), "Land");
         Engine.Run(0.1f);
         Assert.True(Old.grounded);
         Walk(1, 1);
@@ -46,22 +48,26 @@ public class OtherTests : World
         Assert.True(OldAnim.GetBool("Run"));
         Assert.True(Old.transform.Find("Sprites").GetComponent<SpriteRenderer>().flipX);
 
-        Old.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
-        Old.GetComponent<Rigidbody2D>().gravityScale = 0;
         Input.SetKey(KeyCode.Space, true);
         Engine.Run(0.05f);
         Input.SetKey(KeyCode.Space, false);
-        Assert.Equal(100 * 0.02f, Old.GetComponent<Rigidbody2D>().velocity.y, 3);
+        Assert.False(Old.grounded);
+        Assert.True(OldAnim.GetBool("Jump"));
+        Assert.True(Old.transform.position.y > 0.2f);
+        Engine.Run(1);
+        Assert.True(Old.grounded);
+        Assert.Equal(0.2f, Old.transform.position.y, 3);
+        Assert.True(Old.GetComponent<BoxCollider2D>().enabled);
 
-        Trigger("Ledge", new Vector3(0.2f, 0.5f, 0), new Vector2(0.1f, 0.1f), "Hanging");
+        Trigger("Ledge", new Vector3(0.15f, 0.45f, 0), new Vector2(0.1f, 0.1f), "Hanging");
         Engine.Run(0.2f);
-        Assert.True(new Vector3(0.2f, 0.5f, 0) == Old.HangingVector3);
+        Assert.True(new Vector3(0.15f, 0.45f, 0) == Old.HangingVector3);
         Old.HangingAnimRight();
         Assert.True(OldAnim.GetBool("HangingIdle"));
         OldAnim.Play("HangingIdle");
         Engine.Frame(1 / 60f);
         Assert.Equal(RigidbodyType2D.Kinematic, Old.GetComponent<Rigidbody2D>().bodyType);
-        Assert.True(new Vector3(0.2f - 0.07194f, 0.5f - 0.026858f, 0) == Old.transform.position);
+        Assert.True(new Vector3(0.15f - 0.07194f, 0.45f - 0.026858f, 0) == Old.transform.position);
         Input.SetKey(KeyCode.Space, true);
         Engine.Frame(1 / 60f);
         Assert.True(OldAnim.GetBool("Hanging"));
@@ -72,9 +78,9 @@ public class OtherTests : World
     [Fact]
     public void AfterADeathTheOldPlayerRespawnsAndRestartPulses()
     {
-        P1CharacterController Old = OldPlayer(new Vector3(0, 0, 0));
+        P1CharacterController Old = OldPlayer(new Vector3(0, 0.2f, 0));
         Engine.Run(0.1f);
-        Trigger("Spikes", new Vector3(0.5f, 0, 0), new Vector2(0.2f, 0.4f), "Dead");
+        Trigger("Spikes", new Vector3(0.5f, 0.2f, 0), new Vector2(0.2f, 0.4f), "Dead");
         Walk(1, 0.5f);
         Assert.False(Old.GetComponent<Animator>().enabled);
         Assert.False(Old.GetComponent<BoxCollider2D>().enabled);
@@ -84,14 +90,15 @@ public class OtherTests : World
         {
             Engine.Frame(1 / 60f);
         }
-        Assert.True(Vector3.zero == Old.transform.position);
+        Assert.True(new Vector3(0, 0.2f, 0) == Old.transform.position);
         Assert.Equal(1, PlayerPrefs.GetInt("Restart"));
         Engine.Run(0.2f);
         Assert.Equal(0, PlayerPrefs.GetInt("Restart"));
+        Assert.Equal(0.2f, Old.transform.position.y, 3);
 
-        Old.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
-        Engine.Run(1);
-        Assert.True(Old.transform.position.y < -1.6f);
+        Old.transform.position = new Vector3(1.5f, 0.2f, 0);
+        Walk(1, 1.5f);
+        Assert.True(Old.transform.position.y < -1);
         Assert.False(Old.GetComponent<BoxCollider2D>().enabled);
     }
 
@@ -160,6 +167,7 @@ public class OtherTests : World
         Engine.Run(1);
         Assert.Equal(0.25f, Motion.GetFloat("_MotionAmount"));
         Assert.Equal(-100, Wheel.GetComponent<Rigidbody>().angularVelocity.x, 3);
+        Assert.True(Quaternion.identity != Wheel.transform.rotation);
         Input.SetKey(KeyCode.UpArrow, false);
         Input.SetKey(KeyCode.DownArrow, true);
         Engine.Run(1.5f);

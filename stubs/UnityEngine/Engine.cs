@@ -66,11 +66,11 @@ namespace UnityEngine
             throw new ArgumentException("Scene '" + name + "' is not in the build settings");
         }
 
-        // Replaces the scene's objects, sparing those marked DontDestroyOnLoad.
+        // Replaces the scene's objects.
         public static void LoadScene(int buildIndex)
         {
             Registered(buildIndex);
-            foreach (GameObject g in objects.Where(o => o.transform.parent == null && !o.keep).ToList()) DestroyNow(g);
+            foreach (GameObject g in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(g);
             ActiveScene = new Scene { name = scenes[buildIndex].Key, buildIndex = buildIndex };
             Build(scenes[buildIndex].Value);
         }
@@ -434,7 +434,7 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { Locked = 1 }
 
     public static class Cursor
     {

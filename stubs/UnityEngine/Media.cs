@@ -33,7 +33,7 @@ namespace UnityEngine
 
     public class Canvas : Behaviour { }
 
-    public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
+    public enum SpriteMaskInteraction { None, VisibleInsideMask }
 
     public class Renderer : Component
     {

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52 }
+    public enum HideFlags { DontSave = 52 }
 
     public class Object
     {
@@ -41,17 +41,6 @@ namespace UnityEngine
             if (!Dead(o)) Engine.Destroy(o, t);
         }
 
-        public static void DestroyImmediate(Object o)
-        {
-            if (!Dead(o)) Engine.DestroyNow(o);
-        }
-
-        public static void DontDestroyOnLoad(Object o)
-        {
-            GameObject go = o is Component c ? c.gameObject : o as GameObject;
-            go.transform.root.gameObject.keep = true;
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original is Component c ? c.gameObject : (GameObject)(Object)original;
@@ -66,7 +55,6 @@ namespace UnityEngine
     public class GameObject : Object
     {
         public string tag = "Untagged";
-        internal bool keep;
         internal bool activeSelfValue = true;
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; private set; }

@@ -1,22 +1,24 @@
 // Stand-in for Unity's 2D physics, plainly: colliders are their bounds (axis-aligned boxes), a
 // Dynamic Rigidbody2D moves by its velocity and gravity, and each fixed step sends the trigger and
-// collision messages of the bounds that touch. Rigidbody2D.Cast sweeps the same bounds. There is no
-// collision response, and joints and friction are not simulated. The 3D Rigidbody only turns.
+// collision messages of the bounds that touch. Rigidbody2D.Cast sweeps the same bounds. A Dynamic
+// body's move is swept, along x and then along y, against the solid colliders of other bodies and
+// of no body: it stops at the first hit, and its velocity along the hit's normal becomes 0. There
+// is no friction or bounce, and joints are not simulated. The 3D Rigidbody turns by its angular
+// velocity, slowed by Unity's default angular drag.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum RigidbodyType2D { Dynamic, Kinematic }
+    public enum RigidbodyInterpolation2D { None, Extrapolate }
+    public enum ForceMode { Acceleration }
 
     [Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4,
-        FreezePosition = 3, FreezeAll = 7
+        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4
     }
 
     public struct Bounds
@@ -89,6 +91,25 @@ namespace UnityEngine
             }
             return n;
         }
+
+        // One fixed step of a Dynamic body: along x, then along y, up to the first solid hit.
+        internal void Move(Vector2 move)
+        {
+            var hits = new RaycastHit2D[1];
+            for (int k = 0; k < 2; k++)
+            {
+                Vector2 step = k == 0 ? new Vector2(move.x, 0) : new Vector2(0, move.y);
+                float distance = step.magnitude;
+                if (distance == 0) continue;
+                if (Cast(step, new ContactFilter2D(), hits, distance) > 0)
+                {
+                    distance = hits[0].distance;
+                    if (k == 0) velocity.x = 0;
+                    else velocity.y = 0;
+                }
+                position += step.normalized * distance;
+            }
+        }
     }
 
     public struct ContactFilter2D
@@ -99,12 +120,8 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point, normal;
-        public float distance, fraction;
-
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-        public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
+        public Vector2 normal;
+        public float distance;
     }
 
     public struct ContactPoint2D
@@ -227,12 +244,15 @@ namespace UnityEngine
         {
             foreach (Rigidbody2D rb in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList())
             {
-                if (rb.bodyType == RigidbodyType2D.Static) continue;
                 if (rb.bodyType == RigidbodyType2D.Dynamic) rb.velocity += gravity * rb.gravityScale * dt;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0;
-                if (rb.velocity != Vector2.zero) rb.position += rb.velocity * dt;
+                if (rb.velocity == Vector2.zero) continue;
+                if (rb.bodyType == RigidbodyType2D.Dynamic) rb.Move(rb.velocity * dt);
+                else rb.position += rb.velocity * dt;
             }
+            foreach (Rigidbody body in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
+                body.Turn(dt);
 
             List<Collider2D> all = Colliders();
             var now = new Dictionary<Tuple<Collider2D, Collider2D>, bool>();
@@ -326,23 +346,30 @@ namespace UnityEngine
             float s = axis == 0 ? -Mathf.Sign(d.x) : -Mathf.Sign(d.y);
             hit.normal = axis == 0 ? new Vector2(s, 0) : new Vector2(0, s);
             hit.distance = Math.Max(0, enter);
-            hit.fraction = distance > 0 ? hit.distance / distance : 0;
-            hit.point = (Vector2)a.center + d * hit.distance - Vector2.Scale(hit.normal, a.extents);
             return true;
         }
     }
 
     public class Rigidbody : Component
     {
+        // Unity's default angular drag.
+        const float AngularDrag = 0.05f;
         public Vector3 angularVelocity;
         public float maxAngularVelocity = 7;
 
         // Acceleration over one fixed step, in the body's own axes, up to maxAngularVelocity.
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
-            Vector3 t = transform.rotation * torque;
-            angularVelocity += mode == ForceMode.Acceleration || mode == ForceMode.Force ? t * Time.fixedDeltaTime : t;
+            angularVelocity += transform.rotation * torque * Time.fixedDeltaTime;
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
+        }
+
+        // One fixed step: the body turns by angularVelocity (radians per second), and the drag slows it.
+        internal void Turn(float dt)
+        {
+            if (angularVelocity == Vector3.zero) return;
+            transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+            angularVelocity *= 1 - AngularDrag * dt;
         }
     }
 
