@@ -108,7 +108,7 @@ public static class Scenes
         Child(Child(P1, "DontLookBackBackgroundCanvas", Vector3.zero), "DontLookBlackBackground", Vector3.zero).AddComponent<Image>().color = Color.clear;
         foreach (string Name in new[] { "RunAudioSource", "SlideAudioSource", "DeadAudioSource" })
         {
-            Child(P1, Name, Vector3.zero).AddComponent<AudioSource>().playOnAwake = false;
+            Sound(Child(P1, Name, Vector3.zero));
         }
         GameObject BreathCanvas = Child(P1, "CanvasUIHoldBreath", new Vector3(0, 0.3f, 0));
 
@@ -149,6 +149,15 @@ public static class Scenes
         DustObject.AddComponent<SpriteRenderer>();
         DustObject.SetActive(false);
         return DustObject;
+    }
+
+    // A sound as a scene holds it: a ten-second clip that plays when called, not on awake.
+    public static AudioSource Sound(GameObject Owner)
+    {
+        AudioSource Source = Owner.AddComponent<AudioSource>();
+        Source.playOnAwake = false;
+        Source.clip = AudioClip.Create(Owner.name, 441000, 1, 44100, false);
+        return Source;
     }
 
     // A solid box, static unless given a body.

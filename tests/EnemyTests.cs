@@ -48,7 +48,7 @@ public class EnemyTests : World
         GameObject DogObject = Trigger("Dog", new Vector3(X, 0.2f, 0), new Vector2(3, 0.4f), "Untagged");
         DogObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
         DogObject.AddComponent<CircleCollider2D>().radius = 0.1f;
-        DogObject.AddComponent<AudioSource>();
+        Scenes.Sound(DogObject);
         GameObject Sprites = Scenes.Child(DogObject, "DogSprites", Vector3.zero);
         Sprites.AddComponent<SpriteRenderer>();
         Sprites.AddComponent<Animator>().Play("dogidle");
@@ -395,8 +395,8 @@ public class EnemyTests : World
         Boss.RightHand = Scenes.Child(ClownObject, "RightHand", Vector3.zero).AddComponent<SkeletonAnimation>();
         Boss.ClownDoll = new GameObject("ClownDoll");
         Boss.DustParticles = Enumerable.Range(0, 6).Select(i => new GameObject("ClownDust" + i)).ToArray();
-        Boss.Audio1 = ClownObject.AddComponent<AudioSource>();
-        Boss.Audio2 = ClownObject.transform.Find("Body").gameObject.AddComponent<AudioSource>();
+        Boss.Audio1 = Scenes.Sound(ClownObject);
+        Boss.Audio2 = Scenes.Sound(ClownObject.transform.Find("Body").gameObject);
         return Boss;
     }
 
@@ -613,8 +613,14 @@ public class EnemyTests : World
         GameObject Lit = Enumerable.Range(0, 3).Select(i => Electrics.transform.GetChild(i).gameObject).Single(Spark => Spark.activeSelf);
         float Distance = Vector3.Distance(Camera.main.transform.position, Lit.transform.position);
         Assert.Equal(Distance <= 3 ? 1 / Distance : 0, Lit.GetComponent<AudioSource>().volume, 3);
-        Engine.Run(3.1f);
-        Assert.True(Enumerable.Range(0, 3).Count(i => Electrics.transform.GetChild(i).gameObject.activeSelf) <= 3);
+        int Lights = 0;
+        for (int Frame = 0; Frame < 186; Frame++)
+        {
+            bool[] Before = Enumerable.Range(0, 3).Select(i => Electrics.transform.GetChild(i).gameObject.activeSelf).ToArray();
+            Engine.Frame(1 / 60f);
+            Lights += Enumerable.Range(0, 3).Count(i => !Before[i] && Electrics.transform.GetChild(i).gameObject.activeSelf);
+        }
+        Assert.InRange(Lights, 2, 6);
 
         GameObject Waterfall = Scenes.Child(null, "Waterfall", Camera.main.transform.position + new Vector3(4, 0, 0));
         Waterfall.AddComponent<AudioSource>();

@@ -442,7 +442,7 @@ public class PlayerTests : World
         GameObject Box = Scenes.Box(null, Name, Position, new Vector2(0.3f, 0.3f), "Untagged");
         Box.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
         Trigger("Collider", Vector3.zero, new Vector2(0.5f, 0.3f), "ColliderObjectMove").transform.SetParent(Box.transform, false);
-        Scenes.Child(Box, "MoveAudioSource", Vector3.zero).AddComponent<AudioSource>().playOnAwake = false;
+        Scenes.Sound(Scenes.Child(Box, "MoveAudioSource", Vector3.zero));
         foreach (Collider2D Own in Player.GetComponents<Collider2D>())
         {
             Physics2D.IgnoreCollision(Own, Box.GetComponent<BoxCollider2D>());

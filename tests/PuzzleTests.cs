@@ -213,7 +213,7 @@ public class PuzzleTests : World
     {
         Bare(0);
         GameObject Panel = new GameObject("Buttons");
-        Panel.AddComponent<AudioSource>().playOnAwake = false;
+        Scenes.Sound(Panel);
         var Buttons = new ButtonChildStage8Behaviour[4];
         for (int i = 0; i < 4; i++)
         {
@@ -277,6 +277,8 @@ public class PuzzleTests : World
         Ropes._RCB = Switch;
         Ropes.SwitchOnPos = new Vector3(-5, 3, 0);
         Ropes.Speed = 5;
+        Ropes.SoundUp = AudioClip.Create("SoundUp", 441000, 1, 44100, false);
+        Ropes.SoundDown = AudioClip.Create("SoundDown", 441000, 1, 44100, false);
         Engine.Run(0.1f);
         Walk(1, 0.1f);
         Assert.True(Switch.SwitchOn);
@@ -427,8 +429,7 @@ public class PuzzleTests : World
         Trap.RightBridge = new GameObject("RightBridge");
         Trap.RightBridge.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
         Trap.DustParticle = Dust;
-        Trap._AS = Bridges.AddComponent<AudioSource>();
-        Trap._AS.playOnAwake = false;
+        Trap._AS = Scenes.Sound(Bridges);
         Trap.timer = 1;
         Animator Plank = Trigger("Plank", new Vector3(0.5f, 0.5f, 0), new Vector2(0.2f, 1), "Untagged").AddComponent<Animator>();
         Plank.gameObject.AddComponent<PlankScript>();

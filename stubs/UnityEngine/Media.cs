@@ -122,7 +122,8 @@ namespace UnityEngine
         }
     }
 
-    // Plays until Stop, or until its clip's length has passed; with no clip, until Stop.
+    // Plays its clip until Stop, or until the clip's length has passed; with no clip, Play plays
+    // nothing.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -142,7 +143,7 @@ namespace UnityEngine
             set { volumeValue = Mathf.Clamp01(value); }
         }
 
-        public void Play() { isPlaying = true; }
+        public void Play() { isPlaying = clip != null; }
         public void Pause() { isPlaying = false; }
         public void UnPause() { isPlaying = true; }
 
