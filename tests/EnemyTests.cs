@@ -16,7 +16,7 @@ public class EnemyTests : World
         GameObject Group = Trigger("Queue", Position, new Vector2(0.4f, 1), "Untagged");
         for (int i = 0; i < 5; i++)
         {
-            GameObject Person = Scenes.Child(Group, "Person" + i, new Vector3(0.6f - 0.4f * i, 0, 0));
+            GameObject Person = Scenes.Child(Group, "Person" + i, new Vector3(0.6f - 0.2f * i, 0, 0));
             Person.AddComponent<SkeletonAnimation>();
             Person.AddComponent<MeshRenderer>();
             GameObject First = Scenes.Child(Person, i == 0 ? "CallSign" : "Attack", Vector3.zero);
@@ -466,20 +466,26 @@ public class EnemyTests : World
             Engine.Frame(1 / 60f);
         }
         Assert.True(Line.Crowds[0].transform.GetChild(0).GetComponent<NextCanvasBehaviour>().Calling);
+        Transform Behind = Line.Crowds[Line.Crowds.Length - 1].transform;
+        float PlayerX = Line.TempPositionX[Line.Crowds.Length - 2], BehindX = Line.TempPositionX[Line.Crowds.Length - 1];
+        Assert.True(BehindX < PlayerX);
         Input.SetAxis("Horizontal", 1);
         Engine.Frame(1 / 60f);
         Input.SetAxis("Horizontal", 0);
         Assert.True(Anim.GetBool("CrowdWalk"));
         Assert.InRange(Line.TempCallingPerMinute, 2.9f, 6);
         Assert.False(Line.DeadAlreadyCalled);
-        Engine.Run(4);
+        Engine.Run(1);
+        Assert.Equal(PlayerX + 0.2f, Player.transform.localPosition.x, 3);
+        Assert.Equal(BehindX + 0.2f, Behind.localPosition.x, 3);
+        Engine.Run(3);
         Assert.False(Player.SceneLoaded);
     }
 
     // The queue with the player standing in it, as the film leaves it, and called.
     CroudsGrupBehaviour Queued()
     {
-        CroudsGrupBehaviour Line = Queue(new Vector3(2, 0.21f, 0));
+        CroudsGrupBehaviour Line = Queue(new Vector3(0, 0.21f, 0));
         Engine.Run(0.1f);
         Player.transform.parent = Line.transform;
         Player.PlayerMoving = false;
