@@ -479,12 +479,13 @@ public class PlayerTests : World
         Assert.Equal(Box.ClampedX, Box.transform.position.x, 3);
         Assert.InRange(Box.ClampedX, 0.4f, 0.5f);
 
-        PhysicObjectMoveable Under = Crate("Under", Player.transform.position - new Vector3(0.25f, 0.05f, 0));
+        PhysicObjectMoveable Under = Crate("Under", Player.transform.position + new Vector3(0.22f, -0.05f, 0));
         Crate("Top", Under.transform.position + new Vector3(0, 0.31f, 0));
         Engine.Run(0.1f);
         Assert.True(Under.Stop);
         float Stuck = Under.transform.position.x;
-        Walk(-1, 0.5f);
+        Walk(1, 0.5f);
+        Assert.True(Player.transform.position.x > Stuck);
         Assert.Equal(Stuck, Under.transform.position.x, 3);
     }
 
