@@ -549,6 +549,8 @@ public class EnemyTests : World
         GameObject Head = new GameObject("BigHead");
         Head.AddComponent<SkeletonAnimation>();
         GameObject Tilting = new GameObject("TiltingGhost");
+        // One of P1's colliders meets the trigger, or the second entry finds TiltingGhost hidden.
+        Player.GetComponent<CapsuleCollider2D>().enabled = false;
         BigHeadShowUp Show = Trigger("ShowUp", new Vector3(0.4f, 0.5f, 0), new Vector2(0.2f, 1), "Untagged").AddComponent<BigHeadShowUp>();
         Show.BigHead = Head;
         Engine.Run(0.1f);

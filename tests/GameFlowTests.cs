@@ -323,6 +323,8 @@ public class GameFlowTests : World
         Stage10.Stage = "Stage10";
         Stage10._OALDB = Door.AddComponent<OpenAndLockDoorBehaviour>();
         Stage10._OALDB.KeyName = "Key4";
+        Stage10._OALDB.Open = true;
+        Stage10._OALDB._DoorBehaviour = Stage10;
         Engine.AddScene(2, "Stage10", () => Scenes.Common(new Vector3(0, 0.21f, 0)));
         foreach (string Key in new[] { "Key1", "Key2", "Key3", "Key4" })
         {

@@ -31,9 +31,11 @@ public abstract class World : IDisposable
         Scenes.Register();
     }
 
+    // A job that ends in a script's throw does not work: the test fails on it.
     public void Dispose()
     {
         File.Delete(prefs);
+        Assert.Empty(Engine.Errors);
     }
 
     // Loads a registered scene and plays past the player's one-second input lock.
