@@ -151,13 +151,19 @@ public static class Scenes
         return DustObject;
     }
 
-    // A sound as a scene holds it: a ten-second clip that plays when called, not on awake.
+    // A sound as a scene holds it: its clip, played when called, not on awake.
     public static AudioSource Sound(GameObject Owner)
     {
         AudioSource Source = Owner.AddComponent<AudioSource>();
         Source.playOnAwake = false;
-        Source.clip = AudioClip.Create(Owner.name, 441000, 1, 44100, false);
+        Source.clip = Clip(Owner.name);
         return Source;
+    }
+
+    // A ten-second clip.
+    public static AudioClip Clip(string Name)
+    {
+        return AudioClip.Create(Name, 441000, 1, 44100, false);
     }
 
     // A solid box, static unless given a body.

@@ -277,8 +277,8 @@ public class PuzzleTests : World
         Ropes._RCB = Switch;
         Ropes.SwitchOnPos = new Vector3(-5, 3, 0);
         Ropes.Speed = 5;
-        Ropes.SoundUp = AudioClip.Create("SoundUp", 441000, 1, 44100, false);
-        Ropes.SoundDown = AudioClip.Create("SoundDown", 441000, 1, 44100, false);
+        Ropes.SoundUp = Scenes.Clip("SoundUp");
+        Ropes.SoundDown = Scenes.Clip("SoundDown");
         Engine.Run(0.1f);
         Walk(1, 0.1f);
         Assert.True(Switch.SwitchOn);
