@@ -42,6 +42,9 @@ public class BigClownBehaviour : MonoBehaviour
     //Boom Sound only once
     public bool BaloonBoomSoundOnce;
 
+    //Defeat sequence only once
+    private bool DeadSequenceOnce;
+
     // Use this for initialization
     void Start()
     {
@@ -50,6 +53,24 @@ public class BigClownBehaviour : MonoBehaviour
         BaloonBoomSoundOnce = false;
         //Skeletonanimation gameobject get.
         UpperBody = transform.GetChild(0).gameObject.GetComponent<SkeletonAnimation>();
+        // Once an animation ends while "Kena hit" is set, this returns to "Atas2" at normal
+        // speed, undoing the 20x speed set by a tomato hit. Both handlers are added once.
+        UpperBody.AnimationState.End += delegate (Spine.TrackEntry entry)
+        {
+            if (UpperBody.AnimationName == "Kena hit")
+            {
+                UpperBody.AnimationName = "Atas2";
+                UpperBody.timeScale = 1f;
+            }
+        };
+        //Hit Clown if Hit twice, Clown Dead.
+        UpperBody.AnimationState.End += delegate (Spine.TrackEntry entry)
+        {
+            if (Hit >= 2)
+            {
+                Dead = true;
+            }
+        };
         //Hit = 0
         Hit = 0;
         //Dead = false
@@ -99,16 +120,6 @@ public class BigClownBehaviour : MonoBehaviour
                     LeftHand.timeScale = 0.25f;
                     RightHand.timeScale = 0.25f;
                 }
-                // Once an animation ends while "Kena hit" is set, this returns to "Atas2" at
-                // normal speed, undoing the 20x speed set by a tomato hit.
-                UpperBody.AnimationState.End += delegate (Spine.TrackEntry entry)
-                {
-                    if (UpperBody.AnimationName == "Kena hit")
-                    {
-                        UpperBody.AnimationName = "Atas2";
-                        UpperBody.timeScale = 1f;
-                    }
-                };
                 //Timer
                 Timer = Timer + Time.deltaTime;
                 // Kills the player once the clown has been alive for 134 seconds, and keeps doing
@@ -133,21 +144,14 @@ public class BigClownBehaviour : MonoBehaviour
 
                 }
 
-                //Hit Clown if Hit twice, Clown Dead.
-                if (Hit >= 2)
-                {
-                    UpperBody.AnimationState.End += delegate (Spine.TrackEntry entry)
-                    {
-                        Dead = true;
-                    };
-                }
             }
             
         }
-        // CounterLight 100 runs the long defeat sequence (scale pulses, dust, doll), while a
+        // CounterLight 100 runs the long defeat sequence (scale pulses, dust, doll) once, while a
         // tomato hit's 10 only flashes.
-        if (Dead)
+        if (Dead && DeadSequenceOnce == false)
         {
+            DeadSequenceOnce = true;
             //Movement stop
             UpperBody.timeScale = 0f;
             LeftHand.timeScale = 0f;

@@ -26,7 +26,8 @@ public class BigHeadShowUp : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if(collision.gameObject.tag == "Player")
+        // The head shows up once: on a later entry it is already active and TiltingGhost hidden.
+        if(collision.gameObject.tag == "Player" && BigHead.activeSelf == false)
         {
             BigHead.SetActive(true);
             

@@ -10,11 +10,11 @@ public class ColliderLeverForStage9Door : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Only the sprite is restored on load; the first child is activated only when pulled in
-        // play.
+        // A lever pulled before is restored on load: its sprite and its first child.
         if (PlayerPrefs.HasKey(NameKey))
         {
             GetComponent<SpriteRenderer>().sprite = TriggerSprite;
+            transform.GetChild(0).gameObject.SetActive(true);
         }
     }
 

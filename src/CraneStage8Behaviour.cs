@@ -76,13 +76,14 @@ public class CraneStage8Behaviour : MonoBehaviour
 
         if (_BPS8B.Button4Hit == true)
         {
-            // Dropping needs the crane parked at ClampRight and holding the item (IdleAppleCrane),
-            // so a held Button4 spawns one Tomato per visit to that state, not one per frame.
+            // Dropping needs the crane parked at ClampRight and holding the item (IdleAppleCrane and
+            // GetApple), so a held Button4 spawns one Tomato per grab, not one per frame while the
+            // animator still reports IdleAppleCrane.
             if (transform.position.x == ClampRight)
             {
                 if (Anim.GetCurrentAnimatorStateInfo(0).IsName("IdleAppleCrane"))
                 {
-                    if (!Anim.GetCurrentAnimatorStateInfo(0).IsName("OpenCrane"))
+                    if (!Anim.GetCurrentAnimatorStateInfo(0).IsName("OpenCrane") && Anim.GetBool("GetApple"))
                     {
                         Anim.SetTrigger("OpenCrane");
                         Anim.SetBool("GetApple", false);

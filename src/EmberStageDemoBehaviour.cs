@@ -24,6 +24,21 @@ public class EmberStageDemoBehaviour : MonoBehaviour
         SpineRambut.transform.parent.GetComponent<Animator>().speed = 0;
         SpriteWaterSplash.SetActive(false);
         EmbersMove = false;
+        // One End handler, added here once: when the climb ends, both halves of the bucket go
+        // back to their looping idles.
+        Embers.transform.Find("EmberBlakang").GetComponent<SkeletonAnimation>().AnimationState.End += (TrackEntry a) =>
+        {
+            if (Embers.transform.Find("EmberBlakang").GetComponent<SkeletonAnimation>().AnimationName ==
+                "Naik (ember) belakang")
+            {
+                Embers.transform.Find("EmberBlakang").GetComponent<SkeletonAnimation>().AnimationName =
+                    "Idle ember belakang";
+                Embers.transform.Find("EmberDepan").GetComponent<SkeletonAnimation>().AnimationName =
+                    "Idle ember depan";
+                Embers.transform.Find("EmberBlakang").GetComponent<SkeletonAnimation>().loop = true;
+                Embers.transform.Find("EmberDepan").GetComponent<SkeletonAnimation>().loop = true;
+            }
+        };
     }
 
     // Update is called once per frame
@@ -42,10 +57,11 @@ public class EmberStageDemoBehaviour : MonoBehaviour
                 // with the bucket.
                 GetComponent<BoxCollider2D>().offset = Vector2.MoveTowards(GetComponent<BoxCollider2D>().offset, new 
              Vector2(6.1f, GetComponent<BoxCollider2D>().offset.y), Time.deltaTime * Speed);
-                if (Embers.transform.localPosition.x <= 1.2f)
+                if (Embers.transform.localPosition.x - Time.deltaTime * Speed <= 1.2f)
                 {
-                    // The narrow band from 1.124 to 1.2 fires the hair effect once on the way
-                    // past; the activeSelf check stops it firing again.
+                    // The narrow band from 1.124 to 1.2, widened by this frame's step so that no
+                    // step can pass over it, fires the hair effect once on the way past; the
+                    // activeSelf check stops it firing again.
                     if (Embers.transform.localPosition.x >= 1.124f)
                     {
                         if (SpineRambut.activeSelf == false)
@@ -90,21 +106,6 @@ public class EmberStageDemoBehaviour : MonoBehaviour
         if (EmbersMove == false)
         {
             Embers.transform.Find("RippleIdle").GetComponent<SkeletonAnimation>().AnimationName = "Idle Ripple";
-        }
-        // A new End handler is added on every frame that this name is set, so several identical
-        // handlers may pile up until the name changes.
-        if (Embers.transform.Find("EmberBlakang").GetComponent<SkeletonAnimation>().AnimationName ==
-       "Naik (ember) belakang")
-        {
-            Embers.transform.Find("EmberBlakang").GetComponent<SkeletonAnimation>().AnimationState.End += (TrackEntry a) =>
-           {
-               Embers.transform.Find("EmberBlakang").GetComponent<SkeletonAnimation>().AnimationName =
-             "Idle ember belakang";
-               Embers.transform.Find("EmberDepan").GetComponent<SkeletonAnimation>().AnimationName =
-             "Idle ember depan";
-               Embers.transform.Find("EmberBlakang").GetComponent<SkeletonAnimation>().loop = true;
-               Embers.transform.Find("EmberDepan").GetComponent<SkeletonAnimation>().loop = true;
-           };
         }
     }
     /// <summary>

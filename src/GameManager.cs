@@ -424,8 +424,12 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.DeleteKey("SpawnPosY");
             PlayerPrefs.DeleteKey("SpawnPosZ");
 
-            // Saving the current index here lets Continue return to this stage.
-            PlayerPrefs.SetInt("Stage", SceneManager.GetActiveScene().buildIndex);
+            // Saving the current index here lets Continue return to this stage; as in Start, the
+            // menu (index 0) is never stored.
+            if (SceneManager.GetActiveScene().buildIndex != 0)
+            {
+                PlayerPrefs.SetInt("Stage", SceneManager.GetActiveScene().buildIndex);
+            }
 
             if (BlackPanel != null)
             {

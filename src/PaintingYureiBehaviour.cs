@@ -121,14 +121,17 @@ public class PaintingYureiBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Sound starts 0.5 s after contact. The GameManager collider, door and door sound come 3 s
+    /// Sound, if set, starts 0.5 s after contact. The GameManager collider, door and door sound come 3 s
     /// after that, at 3.5 s.
     /// </summary>
     IEnumerator DelaySound()
     {
         yield return new WaitForSeconds(0.5f);
 
-        Sound.SetActive(true);
+        if (Sound != null)
+        {
+            Sound.SetActive(true);
+        }
 
         yield return new WaitForSeconds(3);
 

@@ -443,6 +443,9 @@ public class EnemyTests : World
         }
         Assert.Equal(0, Boss.UpperBody.timeScale);
         Engine.Run(5);
+        // One defeat sequence runs to its end, and the End handlers are not added again.
+        Assert.Equal(0, Boss.CounterLight);
+        Assert.Equal(2, EndHandlers(Boss.UpperBody));
         Assert.False(Boss.transform.Find("Body").gameObject.activeSelf);
         Assert.True(Boss.ClownDoll.activeSelf);
         Assert.False(Boss.GetComponent<BoxCollider2D>().enabled);
@@ -549,8 +552,6 @@ public class EnemyTests : World
         GameObject Head = new GameObject("BigHead");
         Head.AddComponent<SkeletonAnimation>();
         GameObject Tilting = new GameObject("TiltingGhost");
-        // One of P1's colliders meets the trigger, or the second entry finds TiltingGhost hidden.
-        Player.GetComponent<CapsuleCollider2D>().enabled = false;
         BigHeadShowUp Show = Trigger("ShowUp", new Vector3(0.4f, 0.5f, 0), new Vector2(0.2f, 1), "Untagged").AddComponent<BigHeadShowUp>();
         Show.BigHead = Head;
         Engine.Run(0.1f);
@@ -596,6 +597,7 @@ public class EnemyTests : World
         Engine.Run(1);
         Assert.False(Player.PlayerMoving);
         Assert.Equal("Idle ember belakang", Back.AnimationName);
+        Assert.Equal(1, EndHandlers(Back));
         Engine.Run(2.5f);
         Assert.Equal(6.1f, Bucket.Embers.transform.localPosition.x);
         Assert.True(Player.transform.position.x > 6);

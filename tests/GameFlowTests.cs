@@ -244,6 +244,9 @@ public class GameFlowTests : World
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
 
         Engine.Run(1);
+        // Exit from the menu keeps the saved stage.
+        Manager.ExitGame();
+        Assert.Equal(2, PlayerPrefs.GetInt("Stage"));
         PlayerPrefs.SetFloat("SpawnPosX", 1);
         Manager.QuitGame();
         Assert.True(Engine.HasQuit);

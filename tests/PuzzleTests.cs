@@ -43,6 +43,13 @@ public class PuzzleTests : World
         Assert.Equal(1, PlayerPrefs.GetInt("Lever1"));
         Assert.Same(Pull.TriggerSprite, Lever.GetComponent<SpriteRenderer>().sprite);
         Assert.True(Lever.transform.GetChild(0).gameObject.activeSelf);
+        // Loaded again, the pulled lever shows its child.
+        GameObject Again = Scenes.Child(null, "Lever", new Vector3(-5, 0.5f, 0));
+        Paint(Again, 1);
+        Scenes.Child(Again, "Light", Vector3.zero).SetActive(false);
+        Again.AddComponent<ColliderLeverForStage9Door>().NameKey = "Lever1";
+        Engine.Frame(1 / 60f);
+        Assert.True(Again.transform.GetChild(0).gameObject.activeSelf);
 
         Engine.Run(1.2f);
         Assert.True(Fade.OpenDoorSound.activeSelf);
@@ -160,7 +167,6 @@ public class PuzzleTests : World
         Yurei.Door = new GameObject("ExitDoor");
         Yurei.DoorSound = new GameObject("DoorSound");
         Yurei.DoorIsLocked = new GameObject("DoorIsLocked");
-        Yurei.Sound = new GameObject("PaintingSound");
         Yurei.SpriteChild = Scenes.Child(Frame, "Glow", Vector3.zero);
         Paint(Yurei.SpriteChild, 1);
         GameObject Ghost = new GameObject("Ghost");
@@ -265,6 +271,8 @@ public class PuzzleTests : World
         Engine.Run(0.1f);
         GameObject Tomato = GameObject.Find("Tomato(Clone)");
         Assert.NotNull(Tomato);
+        // The animator still reports IdleAppleCrane, as while it blends: one tomato all the same.
+        Assert.Equal(1, Clones("Tomato"));
         Assert.True(CraneObject.transform.GetChild(0).position + new Vector3(0.03f, -0.5f, 0) == Tomato.transform.position);
         Assert.False(Crane.Anim.GetBool("GetApple"));
 

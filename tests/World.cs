@@ -77,6 +77,13 @@ public abstract class World : IDisposable
         return Resources.FindObjectsOfTypeAll<GameObject>().Count(Clone => Clone.name == Name + "(Clone)");
     }
 
+    // How many handlers a skeleton's End event holds.
+    protected static int EndHandlers(Spine.Unity.SkeletonAnimation Skeleton)
+    {
+        Delegate End = (Delegate)typeof(Spine.AnimationState).GetField("End", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Skeleton.AnimationState);
+        return End == null ? 0 : End.GetInvocationList().Length;
+    }
+
     protected static Vector2 Velocity(PhysicObject Body)
     {
         return (Vector2)typeof(PhysicObject).GetField("velocity", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Body);
