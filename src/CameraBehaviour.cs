@@ -11,7 +11,7 @@ public class CameraBehaviour : MonoBehaviour
 
 	public Vector2 TouchControlVector;
 
-	private Vector3 velocity = Vector3.up;
+	private Vector3 velocity = Vector3.zero;
 
 	private Vector3 ClampPosition;
 	public float ClampedLeft;

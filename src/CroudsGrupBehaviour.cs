@@ -102,7 +102,7 @@ public class CroudsGrupBehaviour : MonoBehaviour
             {
                 Crowds[Crowds.Length - 2].transform.localPosition = Vector3.MoveTowards(Crowds[Crowds.Length - 2].transform.localPosition, new Vector3(TempLerp, Crowds[Crowds.Length - 2].transform.localPosition.y, Crowds[Crowds.Length - 2].transform.localPosition.z), Time.deltaTime);
                 // The person behind follows 0.25 behind the player during a back bump.
-                Crowds[Crowds.Length - 1].transform.localPosition = Vector3.MoveTowards(Crowds[Crowds.Length - 1].transform.localPosition, new Vector3(TempLerp - 0.25f, Crowds[Crowds.Length - 1].transform.localPosition.y, Crowds[Crowds.Length - 2].transform.localPosition.z), Time.deltaTime);
+                Crowds[Crowds.Length - 1].transform.localPosition = Vector3.MoveTowards(Crowds[Crowds.Length - 1].transform.localPosition, new Vector3(TempLerp - 0.25f, Crowds[Crowds.Length - 1].transform.localPosition.y, Crowds[Crowds.Length - 1].transform.localPosition.z), Time.deltaTime);
                 if (Crowds[Crowds.Length - 2].transform.localPosition.x == TempLerp)
                 {
                     AnimationCrashBack = false;

@@ -33,13 +33,13 @@ public class CrowdsMovieBehaviour : MemoryBehaviour
 
         if(currenttime >= time)
         {
-            // fixedUnscaledDeltaTime makes the fade run while time scale is zero.
-            RawImage.GetComponent<RawImage>().color = Color.Lerp(RawImage.GetComponent<RawImage>().color, FadedColor, Time.fixedUnscaledDeltaTime * 2);
+            // unscaledDeltaTime makes the fade run while time scale is zero.
+            RawImage.GetComponent<RawImage>().color = Color.Lerp(RawImage.GetComponent<RawImage>().color, FadedColor, Time.unscaledDeltaTime * 2);
 
         }
         else
         {
-            RawImage.GetComponent<RawImage>().color = Color.Lerp(RawImage.GetComponent<RawImage>().color, Original, Time.fixedUnscaledDeltaTime * 2);
+            RawImage.GetComponent<RawImage>().color = Color.Lerp(RawImage.GetComponent<RawImage>().color, Original, Time.unscaledDeltaTime * 2);
 
         }
     }

@@ -34,10 +34,10 @@ public class DoorStage4Behaviour : MonoBehaviour
             {
                 OpenDoorSound.SetActive(true);
             }
-            // Alpha is read back from the renderer each frame and moves 1 per second; a value
-            // outside 0 to 1 is not written, so the fade stops at the end.
+            // Alpha is read back from the renderer each frame and moves 1 per second, clamped to 0
+            // to 1, so the fade ends exactly at full or none.
             OriDoorColor = Door.GetComponent<SpriteRenderer>().color;
-            OriDoorColor.a += Time.deltaTime * 1;
+            OriDoorColor.a = Mathf.Clamp01(OriDoorColor.a + Time.deltaTime * 1);
             if (OriDoorColor.a >= 0 && OriDoorColor.a <= 1)
             {
                 Door.GetComponent<SpriteRenderer>().color = OriDoorColor;
@@ -47,7 +47,7 @@ public class DoorStage4Behaviour : MonoBehaviour
         else
         {
             OriDoorColor = Door.GetComponent<SpriteRenderer>().color;
-            OriDoorColor.a -= Time.deltaTime * 1;
+            OriDoorColor.a = Mathf.Clamp01(OriDoorColor.a - Time.deltaTime * 1);
             if (OriDoorColor.a >= 0 && OriDoorColor.a <= 1)
             {
                 Door.GetComponent<SpriteRenderer>().color = OriDoorColor;

@@ -24,8 +24,8 @@ public class ElectricsBehaviour : MonoBehaviour
             Child[i].SetActive(false);
         }
 
-        // Started here and again in OnEnable, so the first enable runs two loops and later enables
-        // add one more.
+        // OnEnable has already started the loop; it is restarted here so that one loop runs.
+        StopAllCoroutines();
         StartCoroutine(StartParticles());
     }
 

@@ -24,6 +24,8 @@ public class FlowerFoliageScript : MonoBehaviour
     public string AnimationName6;
     public string AnimationName7;
     SkeletonAnimation SkelAnim;
+    // The flower's own idle speed, picked in Start.
+    float IdleSpeed;
     /// <summary>
     /// If several colour flags are set, the last one checked (kuning) wins; with none set the names
     /// stay as set in the inspector.
@@ -89,7 +91,8 @@ public class FlowerFoliageScript : MonoBehaviour
             AnimationName7 = "Bunga kuning kanan3";
         }
         // A random playback speed from 2 to 5 keeps neighbouring flowers out of sync.
-        SkelAnim.timeScale = Random.Range(2f, 5f);
+        IdleSpeed = Random.Range(2f, 5f);
+        SkelAnim.timeScale = IdleSpeed;
     }
 
     void Update()
@@ -142,8 +145,8 @@ public class FlowerFoliageScript : MonoBehaviour
         {
                  SkelAnim.loop = true;
                  SkelAnim.AnimationName = AnimationName1;
-                 // A new random speed is picked every frame while idle.
-                 SkelAnim.timeScale = Random.Range(0.1f, 5);
+                 // Idle sways at the speed picked in Start.
+                 SkelAnim.timeScale = IdleSpeed;
         }
     }
     void OnTriggerStay2D(Collider2D other)

@@ -43,9 +43,9 @@ public class NextCanvasBehaviour : MonoBehaviour
             transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(0, 0, 0), Time.deltaTime * Speed);
             transform.localScale = Vector3.MoveTowards(transform.localScale, new Vector3(0, 0, 0), Time.deltaTime * (Speed / 3));
         }
-        // The countdown starts only when x exactly equals the target. MoveTowards lands on it
-        // exactly once the slide finishes.
-        if (transform.localPosition.x == OriginalPos.x && Timer >= 0)
+        // The countdown starts only when the panel has reached its authored position and scale.
+        // MoveTowards lands on them exactly once the slide finishes.
+        if (transform.localPosition == OriginalPos && transform.localScale == OriginalScl && Timer >= 0)
         {
             Timer -= Time.deltaTime;
         }

@@ -41,9 +41,8 @@ public class PaintingOpenDoorBehaviour : MonoBehaviour
            // Alpha is read back from the renderer each frame and moved by deltaTime, so a full
            // 0-to-1 fade takes about one second.
            OriDoorColor = Door.GetComponent<SpriteRenderer>().color;
-           OriDoorColor.a = OriDoorColor.a + Time.deltaTime;
-           // A step that would leave 0..1 is dropped, not clamped. At alpha 0.99 with a 0.02 step,
-           // it stays at 0.99.
+           OriDoorColor.a = Mathf.Clamp01(OriDoorColor.a + Time.deltaTime);
+           // The step is clamped to 0..1, so the last step reaches full alpha.
            if(OriDoorColor.a >= 0 && OriDoorColor.a <= 1)
             {
                 Door.GetComponent<SpriteRenderer>().color = OriDoorColor;
@@ -56,7 +55,7 @@ public class PaintingOpenDoorBehaviour : MonoBehaviour
             Game_Manager.GetComponent<BoxCollider2D>().enabled = false;
 
             OriDoorColor = Door.GetComponent<SpriteRenderer>().color;
-            OriDoorColor.a = OriDoorColor.a - Time.deltaTime;
+            OriDoorColor.a = Mathf.Clamp01(OriDoorColor.a - Time.deltaTime);
             if (OriDoorColor.a >= 0 && OriDoorColor.a <= 1)
             {
                 Door.GetComponent<SpriteRenderer>().color = OriDoorColor;

@@ -78,10 +78,12 @@ public class Picture1Behaviour : MonoBehaviour
         {
             if (Painting1)
             {
-                // timeScale 0 means the painting is paused or closed, so opening runs once per
-                // visit.
-                if (SA.timeScale == 0)
+                // timeScale 0 means the painting is paused or closed, and the close clip that it
+                // may still be playing counts as closed, so opening runs once per visit and stops
+                // a pending close.
+                if (SA.timeScale == 0 || SA.AnimationName == NameAnimationCloseEyes)
                 {
+                    StopAllCoroutines();
                     SA.AnimationName = NameAnimationOpenEyes;
                     SA.timeScale = 1;
                     StartCoroutine(StartIdlePaintingSpine());
@@ -134,6 +136,8 @@ public class Picture1Behaviour : MonoBehaviour
                 SA.loop = false;
                 SA.timeScale = 1;
                 SA.AnimationName = NameAnimationCloseEyes;
+                // A pending switch to the idle is stopped.
+                StopAllCoroutines();
                 StartCoroutine(StartClosePaintingSpine());
             }
             else

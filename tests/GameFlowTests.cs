@@ -411,12 +411,13 @@ public class GameFlowTests : World
         Panel.Call();
         Engine.Run(1.9f);
         Assert.True(Vector3.one == Panel.transform.localScale);
-        Engine.Run(3);
+        // The hold starts once the panel has arrived, at 1.73 s.
+        Engine.Run(3.7f);
         Assert.True(Vector3.zero == Panel.transform.localScale);
         Panel.FirstCall();
         Engine.Run(3.9f);
         Assert.True(Vector3.one == Panel.transform.localScale);
-        Engine.Run(0.3f);
+        Engine.Run(2);
         Assert.False(Panel.Calling);
 
         PlayerSetInfoBehaviour Info = new GameObject("Info").AddComponent<PlayerSetInfoBehaviour>();
