@@ -32,16 +32,15 @@ public class PhotoLookingBehaviour : MemoryBehaviour
     {
         currenttime = VP.time;
 
-        // RawImage stays faded until playback time reaches the clip length. fixedUnscaledDeltaTime
-        // is the fixed step, so at the default 0.02 the factor is 0.04 per frame, whatever the
-        // frame rate.
+        // RawImage stays faded until playback time reaches the clip length. unscaledDeltaTime
+        // keeps the fade's speed the same at any frame rate, and running while time scale is zero.
         if(currenttime >= time)
         {
-            RawImage.GetComponent<UnityEngine.UI.RawImage>().color = Color.Lerp(RawImage.GetComponent<UnityEngine.UI.RawImage>().color, Original, Time.fixedUnscaledDeltaTime * 2f);
+            RawImage.GetComponent<UnityEngine.UI.RawImage>().color = Color.Lerp(RawImage.GetComponent<UnityEngine.UI.RawImage>().color, Original, Time.unscaledDeltaTime * 2f);
         }
         else
         {
-            RawImage.GetComponent<UnityEngine.UI.RawImage>().color = Color.Lerp(RawImage.GetComponent<UnityEngine.UI.RawImage>().color, FadedColor, Time.fixedUnscaledDeltaTime * 2f);
+            RawImage.GetComponent<UnityEngine.UI.RawImage>().color = Color.Lerp(RawImage.GetComponent<UnityEngine.UI.RawImage>().color, FadedColor, Time.unscaledDeltaTime * 2f);
         }
        
     }

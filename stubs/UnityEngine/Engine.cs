@@ -402,7 +402,6 @@ namespace UnityEngine
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float timeScale { get; set; } = 1;
