@@ -78,15 +78,16 @@ public class P1CharacterController : MonoBehaviour
 
             if (LockMovementTimer <= 0)
             {
-                // Keyboard input is read only when there are no touches or the left mouse button
-                // is up; this branch never reads moveTouch.
-                if (Input.touchCount == 0 || Input.GetMouseButton(0) == false)
+                // Keyboard input is read when there are no touches or the left mouse button is up;
+                // while a touch is held, the direction set by the on-screen buttons (moveTouch) is
+                // read instead.
+                if (Input.touchCount == 0 || Input.GetMouseButton(0) == false || moveTouch != 0)
                 {
                     // While hanging the body is Kinematic, so the axis value is frozen at its last
                     // reading and the body is neither flipped into a new velocity nor driven.
                     if (Rigid.bodyType == RigidbodyType2D.Dynamic)
                     {
-                        move = Input.GetAxis("Horizontal");
+                        move = Input.touchCount == 0 || Input.GetMouseButton(0) == false ? Input.GetAxis("Horizontal") : moveTouch;
                     }
 
                     if (move == 0)
@@ -448,6 +449,7 @@ public class P1CharacterController : MonoBehaviour
         Title.SetActive(true);
         yield return new WaitForSeconds(15f);
         gameObject.transform.position = SpawnPos;
+        Rigid.velocity = new Vector2(0, 0);
         Dead = false;
         Title.transform.localScale = new Vector3(1f, 1f, 1f);
         Title.SetActive(false);
@@ -463,12 +465,14 @@ public class P1CharacterController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns to the spawn point after 2 seconds and restores the components disabled at death.
+    /// Returns to the spawn point at rest after 2 seconds and restores the components disabled at
+    /// death.
     /// </summary>
     IEnumerator Respawn()
     {
         yield return new WaitForSeconds(2f);
         gameObject.transform.position = SpawnPos;
+        Rigid.velocity = new Vector2(0, 0);
         Dead = false;
         Title.transform.localScale = new Vector3(1f, 1f, 1f);
         Title.SetActive(false);

@@ -48,6 +48,17 @@ public class OtherTests : World
         Assert.True(OldAnim.GetBool("Run"));
         Assert.True(Old.transform.Find("Sprites").GetComponent<SpriteRenderer>().flipX);
 
+        // Held touches on the on-screen buttons walk right and back.
+        Old.RightButton();
+        Input.SetTouches(1);
+        Engine.Run(0.5f);
+        Assert.Equal(0.5f, Old.transform.position.x, 1);
+        Assert.False(Old.transform.Find("Sprites").GetComponent<SpriteRenderer>().flipX);
+        Old.LeftButton();
+        Engine.Run(0.5f);
+        Input.SetTouches(0);
+        Assert.Equal(0, Old.transform.position.x, 1);
+
         Input.SetKey(KeyCode.Space, true);
         Engine.Run(0.05f);
         Input.SetKey(KeyCode.Space, false);
@@ -91,6 +102,8 @@ public class OtherTests : World
             Engine.Frame(1 / 60f);
         }
         Assert.True(new Vector3(0, 0.2f, 0) == Old.transform.position);
+        // It comes back at rest, not with the speed of its fall.
+        Assert.True(Old.GetComponent<Rigidbody2D>().velocity.y > -1);
         Assert.Equal(1, PlayerPrefs.GetInt("Restart"));
         Engine.Run(0.2f);
         Assert.Equal(0, PlayerPrefs.GetInt("Restart"));

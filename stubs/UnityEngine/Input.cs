@@ -1,6 +1,7 @@
-// Stand-in for Unity's Input and PlayerPrefs. The keyboard and the mouse are a device that the host
-// sets (SetAxis, SetButton, SetKey, SetMouse); the Down and Up queries are true only in the frame
-// where the state changed. PlayerPrefs are kept in a file whose path is a setting.
+// Stand-in for Unity's Input and PlayerPrefs. The keyboard, the mouse and the touch screen are a
+// device that the host sets (SetAxis, SetButton, SetKey, SetMouse, SetTouches); the Down and Up
+// queries are true only in the frame where the state changed. PlayerPrefs are kept in a file whose
+// path is a setting.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,13 +20,20 @@ namespace UnityEngine
         static HashSet<string> before = new HashSet<string>();
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount { get { return 0; } }
+        public static int touchCount { get; private set; }
 
         // The host's side: the device's state, read from the next frame on.
         public static void SetAxis(string name, float value) { axes[name] = value; }
         public static void SetButton(string name, bool down) { Hold(name, down); }
         public static void SetKey(KeyCode key, bool down) { Hold("key " + key, down); }
         public static void SetMouse(Vector3 position) { mousePosition = position; }
+
+        // Fingers on the screen; as in Unity, a touch also holds the left mouse button.
+        public static void SetTouches(int count)
+        {
+            touchCount = count;
+            Hold("mouse 0", count > 0);
+        }
 
         static void Hold(string name, bool down)
         {
@@ -40,6 +48,7 @@ namespace UnityEngine
             now.Clear();
             before.Clear();
             mousePosition = Vector3.zero;
+            touchCount = 0;
         }
 
         internal static void NextFrame()
