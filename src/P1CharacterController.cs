@@ -214,14 +214,14 @@ public class P1CharacterController : MonoBehaviour
                 {
                     Rigid.AddForce(new Vector2(0, JumpMax));
                 }
-
-                if (Title.activeSelf == true)
-                {
-                    // Grows the title toward scale 5 at a frame-rate-independent rate while it is
-                    // shown.
-                    Title.transform.localScale = Vector3.Lerp(Title.transform.localScale, new Vector3(5f, 5f, 5f), 1f * Time.deltaTime);
-                }
             }
+        }
+
+        if (Title.activeSelf == true)
+        {
+            // Grows the title toward scale 5 at a frame-rate-independent rate while it is shown,
+            // which is during the title death.
+            Title.transform.localScale = Vector3.Lerp(Title.transform.localScale, new Vector3(5f, 5f, 5f), 1f * Time.deltaTime);
         }
 
         // Space while hanging chooses the climb trigger by facing: unflipped climbs right, flipped

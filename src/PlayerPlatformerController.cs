@@ -564,9 +564,9 @@ public class PlayerPlatformerController : PhysicObject
                                 }
                                 else
                                 {
-                                    if (animator.GetCurrentAnimatorStateInfo(0).IsName("HoldBreath") ||
+                                    if ((animator.GetCurrentAnimatorStateInfo(0).IsName("HoldBreath") ||
                                         animator.GetCurrentAnimatorStateInfo(0).IsName("HoldBreathIdle") ||
-                                        animator.GetCurrentAnimatorStateInfo(0).IsName("HoldBreathMove")
+                                        animator.GetCurrentAnimatorStateInfo(0).IsName("HoldBreathMove"))
                                         && grounded)
                                     {
                                         if (velocity.x == 0)
@@ -992,7 +992,7 @@ public class PlayerPlatformerController : PhysicObject
                                     // link every frame.
                                     transform.position = new Vector3(PivotPoint.transform.position.x, transform.position.y, PivotPoint.transform.position.z);
 
-                                    // Climbing up steps to the previous link only from index 3 or
+                                    // Climbing up steps to the previous link only from index 4 or
                                     // below, so Chains[3] is the highest reachable link. Links are
                                     // matched by name, so names must be unique within one rope.
                                     // Setting i to Chains.Length ends the loop after the first
@@ -1001,7 +1001,7 @@ public class PlayerPlatformerController : PhysicObject
                                     {
                                         for (int i = 0; i < Chains.Length; i++)
                                         {
-                                            if (PivotPoint.gameObject.name == Chains[i].name && i >= 3)
+                                            if (PivotPoint.gameObject.name == Chains[i].name && i > 3)
                                             {
                                                 PivotPoint = Chains[i - 1];
                                                 gameObject.GetComponent<HingeJoint2D>().connectedBody = PivotPoint.GetComponent<Rigidbody2D>();
@@ -2160,7 +2160,7 @@ public class PlayerPlatformerController : PhysicObject
             GetComponent<Rigidbody2D>().velocity += new Vector2(Time.deltaTime * 2, 0);
             GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
             GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
-            GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
+            GetComponent<Rigidbody2D>().constraints |= RigidbodyConstraints2D.FreezeRotation;
         }
 
         if (other.tag == "Effector" && other.name == "EffectorSliding2" && grounded && !CollideWithStair && Input.GetAxis("Jump") == 0)
@@ -2168,7 +2168,7 @@ public class PlayerPlatformerController : PhysicObject
             GetComponent<Rigidbody2D>().velocity += new Vector2(-Time.deltaTime * 2, 0);
             GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
             GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
-            GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
+            GetComponent<Rigidbody2D>().constraints |= RigidbodyConstraints2D.FreezeRotation;
         }
     }
 
