@@ -1,12 +1,11 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.PostProcessing;
-using UnityEngine.SceneManagement;
 /// <summary>
 /// This is the player controller run by PhysicObject through ComputeVelocity. The animator's
 /// current layer-0 state is the main state machine: most branches test IsName on it rather than on
 /// fields. The PlayerPrefs key "CollideWithStair" mirrors whether the player is held by a stair,
-/// ledge, rope or death animation. It is read back at 1767.
+/// ledge, rope or death animation. It is read back by the stair hop in OnTriggerStay2D.
 /// </summary>
 public class PlayerPlatformerController : PhysicObject
 {
@@ -108,7 +107,7 @@ public class PlayerPlatformerController : PhysicObject
 
         InfoPlayerToPress = false;
         // The prompt's authored position and scale are kept before collapsing it to zero. The lerp
-        // at 249 grows it back to these values.
+        // in ComputeVelocity grows it back to these values.
         CanvasInfoButtonToPress = transform.Find("Canvas").gameObject;
         OriginalPositionCanvasInfoButtonToPress = CanvasInfoButtonToPress.transform.localPosition;
         OriginalScaleCanvasInfoButtonToPress = CanvasInfoButtonToPress.transform.localScale;
@@ -122,7 +121,7 @@ public class PlayerPlatformerController : PhysicObject
         OriPosRunDust1 = RunDust1.transform.localPosition;
         OriPosRunDust2 = RunDust2.transform.localPosition;
 
-        // The authored constraints are saved so that grounding (947) and Land triggers (1318) can
+        // The authored constraints are saved so that grounding and Land triggers can
         // undo changes from slide effectors.
         RGBDConstraints = GetComponent<Rigidbody2D>().constraints;
         SpawnPos = gameObject.transform.position;
@@ -131,7 +130,7 @@ public class PlayerPlatformerController : PhysicObject
         DontLookBackground = transform.Find("DontLookBackBackgroundCanvas").transform.Find("DontLookBlackBackground").gameObject;
         OriginalOrderLayer = transform.Find("Sprites").GetComponent<SpriteRenderer>().sortingOrder;
         DontLook = false;
-        // The light stays off until the close-eyes overlay reaches full opacity (1056).
+        // The light stays off until the close-eyes overlay reaches full opacity.
         GameObject.Find("Directional light").GetComponent<Light>().enabled = false;
         SetThePostProcessingTheDepthOfFieldAperture();
         TempTimeForHoldBreath = TimeForHoldBreath;
@@ -247,7 +246,7 @@ public class PlayerPlatformerController : PhysicObject
 
                 // A DownStairAlign with x equal to 0 counts as "no pending alignment", so a target
                 // that lies exactly at x = 0 is never approached. MoveTowards at deltaTime / 3
-                // covers 1/3 unit per second. The exact x comparison at 219 succeeds because
+                // covers 1/3 unit per second. The exact x comparison below succeeds because
                 // MoveTowards lands on the target exactly.
                 if (DownStairAlign.x != 0)
                 {
@@ -377,7 +376,7 @@ public class PlayerPlatformerController : PhysicObject
                             // Only a drop counts, and only if it is more than 0.9 units. For
                             // example, leaving at y = 2.0 and landing at y = 1.0 is a drop of 1.0,
                             // which triggers DeadFall. Landing higher than the take-off never
-                            // kills. Both samples are cleared at 338 either way, so each jump is
+                            // kills. Both samples are cleared below either way, so each jump is
                             // judged once.
                             if ((PositionYBeforeJump > PositionYAfterJump) && !GodMode &&
                                 (Mathf.Abs(PositionYBeforeJump - PositionYAfterJump) > 0.9f))
@@ -492,7 +491,7 @@ public class PlayerPlatformerController : PhysicObject
                                         // TimeForHoldBreath = 4, after 2.6 s the fill is 0.35 and
                                         // the tint starts moving to orange. After 3 s the
                                         // remaining 1 s is at the 25% mark, where the
-                                        // depth-of-field aperture starts closing at 439.
+                                        // depth-of-field aperture starts closing below.
                                         if (TempTimeForHoldBreath > 0)
                                         {
                                             TempTimeForHoldBreath = TempTimeForHoldBreath - Time.deltaTime;
@@ -511,8 +510,8 @@ public class PlayerPlatformerController : PhysicObject
                                         }
 
                                         // Exhaustion needs the timer at or below zero and the bar
-                                        // tint to have settled on OrangeClr through the lerp at
-                                        // 433. While the tint is still blending, CanHoldBreath
+                                        // tint to have settled on OrangeClr through the lerp
+                                        // above. While the tint is still blending, CanHoldBreath
                                         // stays true even with an empty timer.
                                         if (TempTimeForHoldBreath <= 0 && !GodMode && BarBreath.color == OrangeClr)
                                         {
@@ -598,7 +597,7 @@ public class PlayerPlatformerController : PhysicObject
                                 }
 
                                 // The aperture reopens whenever more than 25% of the budget
-                                // remains. This pairs with the closing at 439, so the blur tracks
+                                // remains. This pairs with the closing above, so the blur tracks
                                 // the same threshold in both directions.
                                 if (TempTimeForHoldBreath > TimeForHoldBreath * 0.25f)
                                 {
@@ -697,7 +696,7 @@ public class PlayerPlatformerController : PhysicObject
                                 {
                                     velocity.y = jumpTakeOffSpeed / 1.75f;
                                     // Jumping leaves any moving platform the player was parented
-                                    // to (2130).
+                                    // to.
                                     transform.parent = null;
                                     if (CollideWithMoveAbleObject)
                                     {
@@ -844,7 +843,7 @@ public class PlayerPlatformerController : PhysicObject
                                 }
 
                                 // HangingButtonOnce lets a single up or down input start one climb
-                                // or drop. It is cleared only when IdleAnim is reached (777).
+                                // or drop. It is cleared only when IdleAnim is reached.
                                 if (HangingButtonOnce == false && animator.GetCurrentAnimatorStateInfo(0).IsName("HangingIdle") && Input.GetAxis("Vertical") > 0.25f
                                     && !transform.Find("Sprites").GetComponent<SpriteRenderer>().flipX)
                                 {
@@ -864,7 +863,7 @@ public class PlayerPlatformerController : PhysicObject
                                 {
                                     // The hang point is switched off so the falling player cannot
                                     // grab it again at once. It is re-enabled when IdleAnim is
-                                    // reached (775). The small upward speed, 7 / 10 = 0.7, starts
+                                    // reached. The small upward speed, 7 / 10 = 0.7, starts
                                     // the drop as a jump.
                                     HangingGameObject.SetActive(false);
                                     animator.SetBool("HangingIdle", false);
@@ -1597,8 +1596,8 @@ public class PlayerPlatformerController : PhysicObject
                             }
 
                             PlayerPrefs.SetInt("CollideWithStair", 1);
-                            // The hinge is added here and removed on landing (927), on death
-                            // (2213) or 0.35 s after jumping off (1139). While it exists, the
+                            // The hinge is added here and removed on landing, on death
+                            // or 0.35 s after jumping off. While it exists, the
                             // capsule is a trigger so it does not push against the level
                             // mid-swing.
                             gameObject.AddComponent<HingeJoint2D>();
@@ -1766,7 +1765,7 @@ public class PlayerPlatformerController : PhysicObject
 
                     // Standing to the right of the crate and moving right pulls it. Moving left
                     // pushes it. A crate with Moveable false only gives the idle push pose. The
-                    // mirror cases are at 1536 and 1547.
+                    // mirror cases follow.
                     if (transform.position.x > other.transform.position.x && Input.GetAxis("Horizontal") > 0.25f && velocity.x > 0)
                     {
                         animator.SetTrigger("PullAnim");Debug.Log("Trigger PullAnim 1");
@@ -2266,7 +2265,7 @@ public class PlayerPlatformerController : PhysicObject
         }
 
         // DownStairAnim sets CollideWithStair before its first yield, so the OnTriggerStay2D check
-        // at 1414 fails on the next frame. Holding down therefore starts this coroutine only once.
+        // fails on the next frame. Holding down therefore starts this coroutine only once.
         // The loop compares floats for exact equality. This ends only because Vector3.MoveTowards
         // returns the target exactly once it is within one step. The x alignment runs to
         // completion after each vertical step, and the vertical movement is 1 unit per second.
@@ -2310,8 +2309,8 @@ public class PlayerPlatformerController : PhysicObject
         transform.Find("Sprites").GetComponent<SpriteRenderer>().enabled = false;
     }
     /// <summary>
-    /// This is a public version of the Jump-held stair release at 1821, with the same 0.75 s
-    /// permission delay.
+    /// This is a public version of the Jump-held stair release in OnTriggerStay2D, with the same
+    /// 0.75 s permission delay.
     /// </summary>
     public void ReleaseFromStair()
     {
@@ -2435,7 +2434,7 @@ public class PlayerPlatformerController : PhysicObject
     void OnCollisionEnter2D(Collision2D hit)
     {
         // Touching a "wheel plat" parents the player to it so it carries the player. Leaving it
-        // unparents at 2308.
+        // unparents in OnCollisionExit2D.
         if (hit.gameObject.tag == "wheel plat" && transform.parent != hit.transform)
         {
             transform.parent = hit.transform;
