@@ -142,13 +142,13 @@ public class GameManager : MonoBehaviour
             // Post-processing settings are struct copies, so a change only takes effect once the
             // copy is assigned back to the profile. The scene starts fully dark at -10, and Update
             // raises the exposure by 4 per second, reaching 0 after 2.5 seconds.
-            var DOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-            DOFMSetting.basic.postExposure = -10;
-            _thepostprocessingprofile.colorGrading.settings = DOFMSetting;
+            var ColorGradingSetting = _thepostprocessingprofile.colorGrading.settings;
+            ColorGradingSetting.basic.postExposure = -10;
+            _thepostprocessingprofile.colorGrading.settings = ColorGradingSetting;
 
-            var PPSetting = _thepostprocessingprofile.bloom.settings;
-            PPSetting.bloom.threshold = 3;
-            _thepostprocessingprofile.bloom.settings = PPSetting;
+            var BloomSetting = _thepostprocessingprofile.bloom.settings;
+            BloomSetting.bloom.threshold = 3;
+            _thepostprocessingprofile.bloom.settings = BloomSetting;
 
             Scene FirstStage = SceneManager.GetActiveScene();
             // The menu scene (index 0) is never stored, so Continue always resumes a stage. If
@@ -258,15 +258,15 @@ public class GameManager : MonoBehaviour
             // -10.
             if (Camera.main.transform.position.z > -11)
             {
-                var DOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-                if (DOFMSetting.basic.postExposure < 0)
+                var ColorGradingSetting = _thepostprocessingprofile.colorGrading.settings;
+                if (ColorGradingSetting.basic.postExposure < 0)
                 {
-                    DOFMSetting.basic.postExposure += Time.deltaTime * 4;
+                    ColorGradingSetting.basic.postExposure += Time.deltaTime * 4;
                 }
-                _thepostprocessingprofile.colorGrading.settings = DOFMSetting;
+                _thepostprocessingprofile.colorGrading.settings = ColorGradingSetting;
             }
 
-            var PPSetting = _thepostprocessingprofile.bloom.settings;
+            var BloomSetting = _thepostprocessingprofile.bloom.settings;
             // Bloom eases toward its normal threshold only once exposure is above -1. The scene
             // named LastStage is held at 3 instead.
             if (_thepostprocessingprofile.colorGrading.settings.basic.postExposure > -1)
@@ -274,15 +274,15 @@ public class GameManager : MonoBehaviour
                 Scene ActiveScene = SceneManager.GetActiveScene();
                 if (ActiveScene.name != "LastStage")
                 {
-                    PPSetting.bloom.threshold = Mathf.Lerp(PPSetting.bloom.threshold, 1.05f, Time.deltaTime * 5);
+                    BloomSetting.bloom.threshold = Mathf.Lerp(BloomSetting.bloom.threshold, 1.05f, Time.deltaTime * 5);
                 }
 
                 else
                 {
-                    PPSetting.bloom.threshold = Mathf.Lerp(PPSetting.bloom.threshold, 3f, Time.deltaTime * 5);
+                    BloomSetting.bloom.threshold = Mathf.Lerp(BloomSetting.bloom.threshold, 3f, Time.deltaTime * 5);
                 }
 
-                _thepostprocessingprofile.bloom.settings = PPSetting;
+                _thepostprocessingprofile.bloom.settings = BloomSetting;
             }
 
         }
@@ -544,21 +544,18 @@ public class GameManager : MonoBehaviour
             {
                 Debug.Log("Loading = " + asyncload.progress);
 
-                var DOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-                if (DOFMSetting.basic.postExposure > -10)
+                var ColorGradingSetting = _thepostprocessingprofile.colorGrading.settings;
+                if (ColorGradingSetting.basic.postExposure > -10)
                 {
-                    DOFMSetting.basic.postExposure -= Time.deltaTime * 4;
+                    ColorGradingSetting.basic.postExposure -= Time.deltaTime * 4;
                 }
-                _thepostprocessingprofile.colorGrading.settings = DOFMSetting;
+                _thepostprocessingprofile.colorGrading.settings = ColorGradingSetting;
 
-                var PPSetting = _thepostprocessingprofile.bloom.settings;
+                var BloomSetting = _thepostprocessingprofile.bloom.settings;
+                if (ColorGradingSetting.basic.postExposure < -1)
                 {
-                    var ColGradDOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-                    if (ColGradDOFMSetting.basic.postExposure < -1)
-                    {
-                        PPSetting.bloom.threshold = Mathf.Lerp(PPSetting.bloom.threshold, 3f, Time.deltaTime * 5);
-                        _thepostprocessingprofile.bloom.settings = PPSetting;
-                    }
+                    BloomSetting.bloom.threshold = Mathf.Lerp(BloomSetting.bloom.threshold, 3f, Time.deltaTime * 5);
+                    _thepostprocessingprofile.bloom.settings = BloomSetting;
                 }
 
                 // Progress stays at 0.9 until activation is allowed, and isDone only turns true
@@ -612,23 +609,20 @@ public class GameManager : MonoBehaviour
         {
             Debug.Log("Loading = " + asyncload.progress);
 
-            var DOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-            if (DOFMSetting.basic.postExposure > -10)
+            var ColorGradingSetting = _thepostprocessingprofile.colorGrading.settings;
+            if (ColorGradingSetting.basic.postExposure > -10)
             {
                 // The fade uses unscaled time so it keeps full speed despite the 0.2 timeScale.
                 // Going from 0 to -10 takes 10 / 4 = 2.5 seconds.
-                DOFMSetting.basic.postExposure -= Time.unscaledDeltaTime * 4;
+                ColorGradingSetting.basic.postExposure -= Time.unscaledDeltaTime * 4;
             }
-            _thepostprocessingprofile.colorGrading.settings = DOFMSetting;
+            _thepostprocessingprofile.colorGrading.settings = ColorGradingSetting;
 
-            var PPSetting = _thepostprocessingprofile.bloom.settings;
+            var BloomSetting = _thepostprocessingprofile.bloom.settings;
+            if (ColorGradingSetting.basic.postExposure < -1)
             {
-                var ColGradDOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-                if (ColGradDOFMSetting.basic.postExposure < -1)
-                {
-                    PPSetting.bloom.threshold = Mathf.Lerp(PPSetting.bloom.threshold, 3f, Time.unscaledDeltaTime * 5);
-                    _thepostprocessingprofile.bloom.settings = PPSetting;
-                }
+                BloomSetting.bloom.threshold = Mathf.Lerp(BloomSetting.bloom.threshold, 3f, Time.unscaledDeltaTime * 5);
+                _thepostprocessingprofile.bloom.settings = BloomSetting;
             }
 
             if (asyncload.progress >= 0.9f && !asyncload.allowSceneActivation)
@@ -677,21 +671,18 @@ public class GameManager : MonoBehaviour
         {
             Debug.Log("Loading = " + asyncload.progress);
 
-            var DOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-            if (DOFMSetting.basic.postExposure > -10)
+            var ColorGradingSetting = _thepostprocessingprofile.colorGrading.settings;
+            if (ColorGradingSetting.basic.postExposure > -10)
             {
-                DOFMSetting.basic.postExposure -= Time.unscaledDeltaTime * 4;
+                ColorGradingSetting.basic.postExposure -= Time.unscaledDeltaTime * 4;
             }
-            _thepostprocessingprofile.colorGrading.settings = DOFMSetting;
+            _thepostprocessingprofile.colorGrading.settings = ColorGradingSetting;
 
-            var PPSetting = _thepostprocessingprofile.bloom.settings;
+            var BloomSetting = _thepostprocessingprofile.bloom.settings;
+            if (ColorGradingSetting.basic.postExposure < -1)
             {
-                var ColGradDOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-                if (ColGradDOFMSetting.basic.postExposure < -1)
-                {
-                    PPSetting.bloom.threshold = Mathf.Lerp(PPSetting.bloom.threshold, 3f, Time.unscaledDeltaTime * 5);
-                    _thepostprocessingprofile.bloom.settings = PPSetting;
-                }
+                BloomSetting.bloom.threshold = Mathf.Lerp(BloomSetting.bloom.threshold, 3f, Time.unscaledDeltaTime * 5);
+                _thepostprocessingprofile.bloom.settings = BloomSetting;
             }
 
             if (asyncload.progress >= 0.9f && !asyncload.allowSceneActivation)
@@ -726,23 +717,20 @@ public class GameManager : MonoBehaviour
 
         while (!asyncload.isDone)
         {
-            var DOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-            if (DOFMSetting.basic.postExposure > -10)
+            var ColorGradingSetting = _thepostprocessingprofile.colorGrading.settings;
+            if (ColorGradingSetting.basic.postExposure > -10)
             {
                 // This loop uses scaled time, so its fade speed follows whatever Time.timeScale
                 // currently is.
-                DOFMSetting.basic.postExposure -= Time.deltaTime * 4;
+                ColorGradingSetting.basic.postExposure -= Time.deltaTime * 4;
             }
-            _thepostprocessingprofile.colorGrading.settings = DOFMSetting;
+            _thepostprocessingprofile.colorGrading.settings = ColorGradingSetting;
 
-            var PPSetting = _thepostprocessingprofile.bloom.settings;
+            var BloomSetting = _thepostprocessingprofile.bloom.settings;
+            if (ColorGradingSetting.basic.postExposure < -1)
             {
-                var ColGradDOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-                if (ColGradDOFMSetting.basic.postExposure < -1)
-                {
-                    PPSetting.bloom.threshold = Mathf.Lerp(PPSetting.bloom.threshold, 3f, Time.deltaTime * 5);
-                    _thepostprocessingprofile.bloom.settings = PPSetting;
-                }
+                BloomSetting.bloom.threshold = Mathf.Lerp(BloomSetting.bloom.threshold, 3f, Time.deltaTime * 5);
+                _thepostprocessingprofile.bloom.settings = BloomSetting;
             }
 
             if (asyncload.progress >= 0.9f && !asyncload.allowSceneActivation)
@@ -782,21 +770,18 @@ public class GameManager : MonoBehaviour
 
         while (!asyncload.isDone)
         {
-            var DOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-            if (DOFMSetting.basic.postExposure > -10)
+            var ColorGradingSetting = _thepostprocessingprofile.colorGrading.settings;
+            if (ColorGradingSetting.basic.postExposure > -10)
             {
-                DOFMSetting.basic.postExposure -= Time.deltaTime * 4;
+                ColorGradingSetting.basic.postExposure -= Time.deltaTime * 4;
             }
-            _thepostprocessingprofile.colorGrading.settings = DOFMSetting;
+            _thepostprocessingprofile.colorGrading.settings = ColorGradingSetting;
 
-            var PPSetting = _thepostprocessingprofile.bloom.settings;
+            var BloomSetting = _thepostprocessingprofile.bloom.settings;
+            if (ColorGradingSetting.basic.postExposure < -1)
             {
-                var ColGradDOFMSetting = _thepostprocessingprofile.colorGrading.settings;
-                if (ColGradDOFMSetting.basic.postExposure < -1)
-                {
-                    PPSetting.bloom.threshold = Mathf.Lerp(PPSetting.bloom.threshold, 3f, Time.deltaTime * 5);
-                    _thepostprocessingprofile.bloom.settings = PPSetting;
-                }
+                BloomSetting.bloom.threshold = Mathf.Lerp(BloomSetting.bloom.threshold, 3f, Time.deltaTime * 5);
+                _thepostprocessingprofile.bloom.settings = BloomSetting;
             }
 
             if (asyncload.progress >= 0.9f && !asyncload.allowSceneActivation)
