@@ -86,7 +86,6 @@ public class CountingHideAndSeekGhostBehaviour : MonoBehaviour
                 {
                     GetComponent<BoxCollider2D>().enabled = false;
                     CanvasPanel.SetActive(true);
-                    CanvasPanel.SetActive(true);
                     PanelChat.SetActive(true);
                     PanelChat.transform.Find("Text").GetComponent<Text>().text = "Got You !!!!";
                     PanelChat.transform.Find("Text (1)").GetComponent<Text>().text = string.Empty;

@@ -247,11 +247,11 @@ public class P1CharacterController : MonoBehaviour
             {
                 // Facing left puts the body 0.07194 right of the ledge point; both sides sit
                 // 0.026858 below it.
-                transform.position = new Vector3(HangingVector3.x + 0.07194f, HangingVector3.y + -0.026858f, transform.position.z);
+                transform.position = new Vector3(HangingVector3.x + 0.07194f, HangingVector3.y - 0.026858f, transform.position.z);
             }
             else
             {
-                transform.position = new Vector3(HangingVector3.x - 0.07194f, HangingVector3.y + -0.026858f, transform.position.z);
+                transform.position = new Vector3(HangingVector3.x - 0.07194f, HangingVector3.y - 0.026858f, transform.position.z);
             }
 
         }

@@ -1889,7 +1889,7 @@ public class PlayerPlatformerController : PhysicObject
                     {
                         if (transform.position.y < other.transform.Find("UpStairPath").transform.position.y)
                         {
-                            if (ClimbStairPermission && CollideWithStair == false && CollideWithStair == false)
+                            if (ClimbStairPermission && CollideWithStair == false)
                             {
                                 CollideWithStair = true;
                                 PlayerPrefs.SetInt("CollideWithStair", 1);
@@ -1926,7 +1926,7 @@ public class PlayerPlatformerController : PhysicObject
                     {
                         if (transform.position.y > other.transform.Find("UpStairPath").transform.position.y)
                         {
-                            if (ClimbStairPermission && CollideWithStair == false && CollideWithStair == false)
+                            if (ClimbStairPermission && CollideWithStair == false)
                             {
                                 CollideWithStair = true;
                                 PlayerPrefs.SetInt("CollideWithStair", 1);
@@ -1961,7 +1961,7 @@ public class PlayerPlatformerController : PhysicObject
                             {
                                 if (transform.position.y < other.transform.Find("UpStairPath").transform.position.y)
                                 {
-                                    if (!Input.GetButton("Jump")&& ClimbStairPermission && CollideWithStair == false && CollideWithStair == false)
+                                    if (!Input.GetButton("Jump")&& ClimbStairPermission && CollideWithStair == false)
                                     {
                                         CollideWithStair = true;
                                         PlayerPrefs.SetInt("CollideWithStair", 1); Debug.Log("j13");
