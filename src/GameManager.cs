@@ -150,10 +150,9 @@ public class GameManager : MonoBehaviour
             BloomSetting.bloom.threshold = 3;
             _thepostprocessingprofile.bloom.settings = BloomSetting;
 
-            Scene FirstStage = SceneManager.GetActiveScene();
             // The menu scene (index 0) is never stored, so Continue always resumes a stage. If
             // "Stage" was never saved, GetInt returns 0 and Continue loads the menu scene.
-            if (FirstStage.buildIndex != 0)
+            if (SceneManager.GetActiveScene().buildIndex != 0)
             {
                 PlayerPrefs.SetInt("Stage", SceneManager.GetActiveScene().buildIndex);
             }
@@ -201,12 +200,10 @@ public class GameManager : MonoBehaviour
 
         {
             #region ControlCenterSetQuality
-            Scene ThisStage = SceneManager.GetActiveScene();
-
             // In the menu scene, left or right input changes and saves the quality choice.
             // Post-processing and particles read it only in Start, so the choice takes effect from
             // the next scene loaded.
-            if (ThisStage.buildIndex == 0)
+            if (SceneManager.GetActiveScene().buildIndex == 0)
             {
                 if (Input.GetAxis("Horizontal") < 0)
                 {
@@ -223,10 +220,9 @@ public class GameManager : MonoBehaviour
         }
 
         //DofDefaultValueBasedOnScenes
-        Scene thisstage = SceneManager.GetActiveScene();
         // These settings are written every frame, so changes made to the profile elsewhere are
         // overridden here.
-        if (thisstage.buildIndex == 0)
+        if (SceneManager.GetActiveScene().buildIndex == 0)
         {
             var DOFMSetting = _thepostprocessingprofile.depthOfField.settings;
             DOFMSetting.focusDistance = 25;
@@ -271,8 +267,7 @@ public class GameManager : MonoBehaviour
             // named LastStage is held at 3 instead.
             if (_thepostprocessingprofile.colorGrading.settings.basic.postExposure > -1)
             {
-                Scene ActiveScene = SceneManager.GetActiveScene();
-                if (ActiveScene.name != "LastStage")
+                if (SceneManager.GetActiveScene().name != "LastStage")
                 {
                     BloomSetting.bloom.threshold = Mathf.Lerp(BloomSetting.bloom.threshold, 1.05f, Time.deltaTime * 5);
                 }
@@ -525,9 +520,7 @@ public class GameManager : MonoBehaviour
             SkelAnim.timeScale = 1.35f;
         }
 
-        Scene current_Scene = SceneManager.GetActiveScene();
-
-        if (current_Scene.buildIndex == 0)
+        if (SceneManager.GetActiveScene().buildIndex == 0)
         {
             yield return new WaitForSeconds(4f);
         }
@@ -578,11 +571,9 @@ public class GameManager : MonoBehaviour
     {
         yield return null;
 
-        Scene thisstage = SceneManager.GetActiveScene();
-
         // Past the last scene in the build settings this wraps to the menu. For example, with 5
         // scenes, index 4 loads index 0.
-        if ((thisstage.buildIndex + 1) < SceneManager.sceneCountInBuildSettings)
+        if (SceneManager.GetActiveScene().buildIndex + 1 < SceneManager.sceneCountInBuildSettings)
         {
             asyncload = SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().buildIndex + 1);
         }
@@ -753,9 +744,7 @@ public class GameManager : MonoBehaviour
             SkelAnim.timeScale = 1.35f;
         }
 
-        Scene current_Scene = SceneManager.GetActiveScene();
-
-        if (current_Scene.buildIndex == 0)
+        if (SceneManager.GetActiveScene().buildIndex == 0)
         {
             yield return new WaitForSeconds(4f);
         }

@@ -135,11 +135,9 @@ public class PlayerPlatformerController : PhysicObject
         SetThePostProcessingTheDepthOfFieldAperture();
         TempTimeForHoldBreath = TimeForHoldBreath;
 
-        Scene CurrentScene = SceneManager.GetActiveScene();
-        int CurrentSceneIndex = CurrentScene.buildIndex;
         // In build index 1 without a saved checkpoint, the wake-up intro plays. With one, the
         // player is placed 0.05 units above where the checkpoint was recorded.
-        if(CurrentSceneIndex==1)
+        if (SceneManager.GetActiveScene().buildIndex == 1)
         {
             if (!PlayerPrefs.HasKey("SpawnPosX"))
             {
