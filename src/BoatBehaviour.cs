@@ -43,8 +43,7 @@ public class BoatBehaviour : MonoBehaviour
 				Player.transform.Find("Sprites").GetComponent<SpriteRenderer>().flipX = false;
 			}
 
-			AnimatorStateInfo animstate = Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
-			if (animstate.IsName("Jumping"))
+			if (Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Jumping"))
 			{
 				if (Player != null)
 				{
@@ -64,8 +63,7 @@ public class BoatBehaviour : MonoBehaviour
 
 			if(Player != null)
 			{
-				  AnimatorStateInfo animstate2 = Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
-				if (!animstate2.IsName("Jumping"))
+				if (!Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Jumping"))
 				{
 					// The player is pinned to the boat's x position unless jumping, so the boat's
 					// movement carries them along.

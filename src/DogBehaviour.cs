@@ -97,8 +97,7 @@ public class DogBehaviour : MonoBehaviour {
         if (Anim.GetCurrentAnimatorStateInfo(0).IsName("dogrun") && follow)
         {
             
-            Vector3 PlayerPosition = Player.transform.position;
-            if (PlayerPosition.x > transform.position.x)
+            if (Player.transform.position.x > transform.position.x)
             {
                 DogSprites.GetComponent<SpriteRenderer>().flipX = true;
             }
