@@ -12,7 +12,7 @@ public class BridgesTrapBehaviourBetweenStage5_6 : MonoBehaviour
 	public AudioSource _AS;
 
 	public float timer;
-	float PTimer;
+	float OriginalTimer;
 	public int counter;
 	public int Player;
 
@@ -22,7 +22,7 @@ public class BridgesTrapBehaviourBetweenStage5_6 : MonoBehaviour
 	void Start()
 	{
 		counter = 0;
-		PTimer = timer;
+		OriginalTimer = timer;
 		Done = false;
 	}
 
@@ -36,7 +36,7 @@ public class BridgesTrapBehaviourBetweenStage5_6 : MonoBehaviour
 
 		// Dust and sound fire in the first 2.5% of the countdown, for example 0 to 0.05 seconds
 		// into a 2 second timer.
-		if (timer < PTimer && timer > PTimer - (PTimer * .025f))
+		if (timer < OriginalTimer && timer > OriginalTimer - (OriginalTimer * .025f))
 		{
 			Destroy(Instantiate(DustParticle, transform.position, Quaternion.identity), 5);
 			_AS.Play();

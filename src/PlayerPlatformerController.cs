@@ -26,7 +26,7 @@ public class PlayerPlatformerController : PhysicObject
     public GameObject ColliderHangingLeft;
     public bool CollideWithMoveAbleObject;
 
-    RigidbodyConstraints2D RGBDConstraints;
+    RigidbodyConstraints2D OriginalConstraints;
     public GameObject HangingGameObject;
     public bool HangingButtonOnce;
 
@@ -123,7 +123,7 @@ public class PlayerPlatformerController : PhysicObject
 
         // The authored constraints are saved so that grounding and Land triggers can
         // undo changes from slide effectors.
-        RGBDConstraints = GetComponent<Rigidbody2D>().constraints;
+        OriginalConstraints = GetComponent<Rigidbody2D>().constraints;
         SpawnPos = gameObject.transform.position;
         _gravityModNormal = gravityModifier;
         ClimbStairPermission = false;
@@ -1088,7 +1088,7 @@ public class PlayerPlatformerController : PhysicObject
                                     if (!animator.GetCurrentAnimatorStateInfo(0).IsName("Slide") && !CollideWithStair)
                                     {
                                         GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic; Debug.Log("kinematic4");
-                                        GetComponent<Rigidbody2D>().constraints = RGBDConstraints;
+                                        GetComponent<Rigidbody2D>().constraints = OriginalConstraints;
                                     }
                                 }
 
@@ -1536,7 +1536,7 @@ public class PlayerPlatformerController : PhysicObject
                 if (!CollideWithStair && !CollideWithMoveAbleObject)
                 {
                     GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-                    GetComponent<Rigidbody2D>().constraints = RGBDConstraints;
+                    GetComponent<Rigidbody2D>().constraints = OriginalConstraints;
                     GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
                 }
             }
