@@ -266,11 +266,13 @@ public class BigClownBehaviour : MonoBehaviour
         }
 
         // At 20, the collider is turned off so no more hits or touches register, and the
-        // non-reserved dust appears 0.05 s apart.
+        // non-reserved dust appears 0.05 s apart. The clown's size is restored first, since the
+        // count has moved on by the time the dust loop ends.
         if (CounterLight == 20 && DustParticles[0].activeSelf == false)
         {
             //Destroy Collider then set the particles to come and appear.
             GetComponent<BoxCollider2D>().enabled = false;
+            this.transform.localScale = OriginalScale;
             for (int i = 0; i < DustParticles.Length - 4; i++)
             {
                 yield return new WaitForSeconds(0.05f);

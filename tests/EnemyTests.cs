@@ -428,6 +428,7 @@ public class EnemyTests : World
         BigClownBehaviour Boss = Clown();
         GameObject Ghost = Scenes.Box(null, "Ghost", new Vector3(-8, 3, 0), Vector2.one, "Dead");
         Engine.Run(5);
+        Vector3 Scale = Boss.transform.localScale;
         for (int Hit = 1; Hit <= 2; Hit++)
         {
             GameObject Tomato = Trigger("Tomato", Boss.transform.position, new Vector2(0.1f, 0.1f), "Tomatoes");
@@ -450,6 +451,7 @@ public class EnemyTests : World
         Assert.True(Boss.ClownDoll.activeSelf);
         Assert.False(Boss.GetComponent<BoxCollider2D>().enabled);
         Assert.False(Ghost.activeSelf);
+        Assert.Equal(Scale, Boss.transform.localScale);
         Assert.False(Player.SceneLoaded);
 
         Fresh();
